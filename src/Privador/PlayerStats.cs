@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Privador.GameConsts;
+
+namespace Privador
+{
+    /// <summary>
+    /// No behaviour yet.
+    /// </summary>
+    public class PlayerStats : MonoBehaviour
+    {
+        void Start () {
+	
+        }
+
+        // Update is called once per frame
+        void Update () {
+	
+        }
+    }
+}
