@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Privador.GameConsts;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts;
+using static Privador.GameConsts.Enums;
 
 /// <summary>
 /// One ability (attack, health or special) of one fighter, with its level and XP progress loaded

@@ -10,7 +10,7 @@ public class AbilityGroupUI : MonoBehaviour {
     get { return _instance; }
   }
 
-  private Text playerLevelText;
+  public Text playerLevelText;
   public List<AbilityUIElement> abilityUIs = new List<AbilityUIElement>();
 
 
@@ -22,8 +22,7 @@ public class AbilityGroupUI : MonoBehaviour {
   }
 	// Use this for initialization
 	void Start () {
-    // This field is private and is never assigned here, so the level text is shown only if it is
-    // set by some other means.
+    // The scene hands the level text in.
     if (playerLevelText != null)
     {
       playerLevelText.text = PlayerXPSaveSystem.Instance.GetPlayerLevel(GameManager.Instance.player1);

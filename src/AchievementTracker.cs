@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 using SimpleJSON;
 using MeldeLia;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using System.Collections;
 using Privador;
 using Privador.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 using MeldeLia;
 using Players = Privador.GameConsts.Enums.Players;
 using GameType = Privador.GameConsts.Enums.GameType;

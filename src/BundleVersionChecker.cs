@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 using SimpleJSON;
 using UnityEngine;
+using Privador;
 
 public static class CurrentBundleVersion
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using SimpleJSON;
 using System.Collections.Generic;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 public class CombatAnimDataFetcher : SingleTon<CombatAnimDataFetcher> {
 	private TextAsset _textFile;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Privador;
 
 public class CrowdLookAt : MonoBehaviour {
 

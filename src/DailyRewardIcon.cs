@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 public class DailyRewardIcon : MonoBehaviour {
 	public Sprite off;

@@ -3,8 +3,9 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 using SimpleJSON;
+using Privador;
 
 public class DailyRewardSystem : MonoBehaviour {
 	private string DAILY_REWARDS_LINK = "http://rewards.example/game/getPlayerLoginInterval.php?";

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Privador;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 public class DummyGrappleTest : MonoBehaviour {
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 using Privador;
+using PlayerStates = Privador.GameConsts.Enums.PlayerStates;
 
 public class DummyInputManager : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Privador;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 using Privador.UI;
 
 /// <summary>
@@ -173,9 +173,10 @@ public class GameOverScreen : UIScreen {
     }
 
     /// <summary>
-    /// Does not call base.Update. Escape is handled here directly.
+    /// Escape is handled here directly.
     /// </summary>
     public override void Update() {
+        base.Update();
         if (Input.GetKeyDown(KeyCode.Escape)) {
             ShowQuitMainMenu();
         }
@@ -184,7 +185,7 @@ public class GameOverScreen : UIScreen {
     void ShowQuitMainMenu() {
        
         // Tournament games return to the menu at once, with no confirmation and no interstitial.
-        if (SingleTon<GameManager>.Instance.gameType == GameManager.GameType.Tournament)
+        if (SingleTon<GameManager>.Instance.gameType == GameConsts.Enums.GameType.Tournament)
         {
             SingleTon<GameManager>.Instance.LoadLevel(GameConsts.Enums.Scenes.MainMenu);
             return;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Privador;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 using Privador.UI;
 using UnityEngine.EventSystems;
 

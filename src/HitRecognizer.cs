@@ -1,6 +1,7 @@
 using UnityEngine;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 using Privador;
+using PlayerStates = Privador.GameConsts.Enums.PlayerStates;
 
 /// <summary>
 /// This script recognizes the hit on player objects. It applies the damage and the hit

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 public class IdleBehaviour : StateMachineBehaviour {
 	

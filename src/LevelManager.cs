@@ -64,7 +64,7 @@ public class LevelManager : SingleTon<LevelManager> {
 			SingleTon<TournamentManager>.Instance._deathMatchOpponents = null;
 			
 			//Show the fixture
-			HUD.Instance.ShowTournamentFixure();//For death match
+			HUD.Instance.ShowTournamentFixure(true);//For death match
 
 		}
 		// Unsubscribed in OnDestroy so the static event does not keep a reference to a destroyed
@@ -81,7 +81,7 @@ public class LevelManager : SingleTon<LevelManager> {
 
 	public void StartGame(){
 		LoadPlayers();
-		UIScreenManager.Instance.GoToScreen( UIEnums.UIScreenID.HUD, triggerCam : true );
+		UIScreenManager.Instance.GoToScreen( UIEnums.UIScreenID.HUD );
 
 		StartIntro();
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Privador;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 using System.Collections.Generic;
 using Privador.UI;
 

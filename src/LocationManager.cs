@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Privador;
-using Privador.GameConsts;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts;
+using static Privador.GameConsts.Enums;
 using MeldeLia;
 
 public class LocationManager : SingleTon<LocationManager> {

@@ -369,8 +369,8 @@ public class MainMenu : MonoBehaviour
         {
             case ("Sound"):
                 {
-                    // One toggle drives both music and SFX mute. Only MuteMusic is persisted, and
-                    // OnEnable reads the toggle state back from it.
+                    // One toggle drives both music and SFX mute. Both are persisted for
+                    // AudioManager.Awake, and OnEnable reads the toggle state back from MuteMusic.
                     AudioManager.Instance.MuteMusic = AudioManager.Instance.MuteSFX =  value;
 
                     string sound = "ON";
@@ -380,6 +380,7 @@ public class MainMenu : MonoBehaviour
                     }             
 
                     Privador.SaveManager.SetBool("MuteMusic", value);
+                    Privador.SaveManager.SetBool("MuteSFX", value);
                     PrivadorAnalytics.GetInstance().LogEvent("Settings button pressed and is in " + sound + " state");
                 }
                 break;

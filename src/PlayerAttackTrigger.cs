@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Privador;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 /// <summary>
 /// Recieves damage points of the hit performed by its player (`thisPlayer) and passes it to the other player whom it HITTED.
@@ -67,8 +67,7 @@ public class PlayerAttackTrigger : MonoBehaviour
 		}
 		else if (this.name.Contains ("L_Knee")) 
 		{
-			// L_Knee is mapped to RightKnee as written, so left and right knees share one part.
-			this.attackPart = PlayerAttackParts.RightKnee;
+			this.attackPart = PlayerAttackParts.LeftKnee;
 		}
 		else if (this.name.Contains ("R_Ankle")) 
 		{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 public class PlayerDispPropertiesFetcher : SingleTon<PlayerDispPropertiesFetcher> {
 

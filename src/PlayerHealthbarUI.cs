@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Privador;
 using Privador.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 /// <summary>
 /// Health bar for one side; playerType picks whose icon is shown.

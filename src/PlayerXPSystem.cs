@@ -81,8 +81,7 @@ public class PlayerXPSystem : SingleTon<PlayerXPSystem> {
     {
       AbilityGroupUI.Instance.SetPlayerLevel(playerLevelInt);
     }
-    // The computed level is always saved under Akira, whichever character player1 is.
-    PlayerXPSaveSystem.Instance.SetPlayerLevel(Privador.GameConsts.Enums.Players.Akira, playerLevelInt);
+    PlayerXPSaveSystem.Instance.SetPlayerLevel(GameManager.Instance.player1, playerLevelInt);
   }
 
   public void UpdatePlayerXP()

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Privador;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 /// <summary>
 /// Shows its image only while its power-up is enabled.

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Privador;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 /// <summary>
 /// This class holds the data recieved from the server to represent a given quest..

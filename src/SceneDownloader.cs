@@ -4,7 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
+using Privador;
 
 public class SceneDownloader : MonoBehaviour {
 

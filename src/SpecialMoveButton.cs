@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Privador.GameConsts;
+using static Privador.GameConsts;
+using Privador;
 
 public class SpecialMoveButton : MonoBehaviour {
 

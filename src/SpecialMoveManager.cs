@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 public class SpecialMoveManager : SingleTon<SpecialMoveManager> {
   /// <summary>

@@ -1,5 +1,5 @@
 using Privador;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 using UnityEngine;
 using UnityEngine.UI;

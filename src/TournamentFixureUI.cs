@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Privador.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 using System;
+using Privador;
 
 public class TournamentFixureUI : UIScreen {
 

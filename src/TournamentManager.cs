@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Privador;
-using Privador.GameConsts;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts;
+using static Privador.GameConsts.Enums;
 
 public class TournamentManager : SingleTon<TournamentManager>
 {
@@ -25,7 +25,7 @@ public class TournamentManager : SingleTon<TournamentManager>
 		{
 			for (int i = 0; i < _deathMatchOpponents.Count; i++)
 			{
-				GameManager.Instance.deathMatchFixture.Add(_deathMatchOpponents[i], (i == 0) ? DMPlayerUI.PlayerState.Active : DMPlayerUI.PlayerState.Normal);
+				GameManager.Instance.deathMatchFixture.Add(_deathMatchOpponents[i], (i == 0) ? DMPlayerUI.PlayerState.Active : DMPlayerUI.PlayerState.InActive);
 			}
 		}
 		else
@@ -54,7 +54,6 @@ public class TournamentManager : SingleTon<TournamentManager>
 	/// </summary>
 	public void StartTournament()
 	{
-		GameManager.Instance.player1 = Players.Akira;
 		GameManager.Instance.player2 = _deathMatchOpponents[_tournamentRoundIndex];
 
 		LevelManager.Instance.StartGame();

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using Privador.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
+using Privador;
 
 public class TournamentScreen : UIScreen {
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Privador;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 using Privador.UI;
 
 /// <summary>

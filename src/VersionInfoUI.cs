@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
+using Privador;
 
 public class VersionInfoUI : MonoBehaviour
 {

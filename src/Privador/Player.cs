@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 namespace Privador
 {
@@ -193,7 +193,7 @@ namespace Privador
 			Debug.Log ("Setup Player Func : " + this.gameObject.name);
 			
 			//Set-up player based on its type
-			if (playerType == PlayerType.None) 
+			if (playerType == PlayerType.NONE) 
 			{
 				// Debug.Break pauses the editor only, so in a build this just logs and returns
 				// with properties left at their inspector values.

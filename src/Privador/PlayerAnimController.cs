@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 namespace Privador
 {

@@ -5,7 +5,7 @@ namespace Privador
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using GameConsts.Enums;
+    using static GameConsts.Enums;
 
     /// <summary>
     /// Drives one fighter's attacks: per-animation collider windows, damage, hit area and

@@ -1,6 +1,6 @@
 namespace Privador
 {
-    using GameConsts.Enums;
+    using static GameConsts.Enums;
     using System;
     using System.Collections;
     using UnityEngine;

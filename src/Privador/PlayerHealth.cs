@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace Privador {
-    using GameConsts.Enums;
+    using static GameConsts.Enums;
 
     /// <summary>
     /// Tracks health against maxHealth and reports changes to the HUD. UpdatePlayerHealthBar

@@ -1,4 +1,4 @@
-using GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 using UnityEngine;
 
 namespace Privador
@@ -350,7 +350,7 @@ namespace Privador
             public SpecialMoveWaitState(Player player)
             {
                 _player = player;
-                stateID = (uint)GameConsts.Enums.PlayerStates.SpecialWait;
+                stateID = (uint)GameConsts.Enums.PlayerStates.SpecialMoveWait;
             }
 
             public override void DoBeforeEntering()
@@ -375,7 +375,7 @@ namespace Privador
             public FinisherMove(Player player)
             {
                 _player = player;
-                stateID = (uint)GameConsts.Enums.PlayerStates.Finisher;
+                stateID = (uint)GameConsts.Enums.PlayerStates.FinisherMove;
             }
 
             public override void DoBeforeEntering()
@@ -406,7 +406,7 @@ namespace Privador
             public FinisherMoveReceive(Player player)
             {
                 _player = player;
-                stateID = (uint)GameConsts.Enums.PlayerStates.FinisherReceive;
+                stateID = (uint)GameConsts.Enums.PlayerStates.FinisherMoveReceive;
             }
 
             public override void DoBeforeEntering()

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 namespace Privador
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Privador.GameConsts;
+using static Privador.GameConsts;
 
 namespace Privador
 {

@@ -5,7 +5,7 @@ using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Privador;
-using Privador.GameConsts.Enums;
+using static Privador.GameConsts.Enums;
 
 namespace Privador
 {

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Privador.UI {
+    /// <summary>
+    /// After a click the button waits out coolDownTime, counted by UIHelper's timers, before it can
+    /// be clicked again.
+    /// </summary>
+    [RequireComponent(typeof(Button))]
+    public class CoolDownButton : MonoBehaviour
+    {
+        public float coolDownTime = 1f;
+
+        public void StartCoolDown()
+        {
+            UIHelper.Instance.StartTimer(coolDownTime, this);
+            GetComponent<Button>().interactable = false;
+        }
+
+        void Update()
+        {
+            if (!GetComponent<Button>().interactable && UIHelper.Instance.GetTimeLeft(this) <= 0f)
+            {
+                GetComponent<Button>().interactable = true;
+            }
+        }
+    }
+}

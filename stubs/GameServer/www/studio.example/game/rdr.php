@@ -1,0 +1,1 @@
+<!doctype html><title>Share</title><p>Share Akira: The Game on Twitter.</p>
