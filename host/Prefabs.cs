@@ -20,10 +20,16 @@ namespace GameHostProgram
             }
             Host.RegisterResource("Animations/DefaultUIScreenAnimator", ScreenAnimator());
             Host.RegisterPrefab("Popups/POP_UP", BuildPopup);
-            RegisterMore();
+            RegisterFight();
+            RegisterSpecial();
+            RegisterTournament();
         }
 
-        static partial void RegisterMore();
+        static partial void RegisterFight();
+
+        static partial void RegisterSpecial();
+
+        static partial void RegisterTournament();
 
         /// <summary>
         /// A screen opens and closes through the bool IsOpen.

@@ -42,7 +42,8 @@ namespace GameHostProgram
             InGameDummyScreen store = GameHostProgram.Build.Ui("StoreScreen", screens.transform).AddComponent<InGameDummyScreen>();
             store.screenID = UIEnums.UIScreenID.Store;
             GameHostProgram.Build.Button("Back", store.transform, "Back");
-            BuildScreens(screens.transform);
+            BuildArcade(screens.transform);
+            BuildTournament(screens.transform);
             UIScreenManager manager = screens.AddComponent<UIScreenManager>();
             manager.screenToStart = UIEnums.UIScreenID.MainMenu;
 
@@ -57,7 +58,9 @@ namespace GameHostProgram
             menu.arcadeToggle = arcade;
         }
 
-        static partial void BuildScreens(Transform screens);
+        static partial void BuildArcade(Transform screens);
+
+        static partial void BuildTournament(Transform screens);
 
         static partial void BuildSystems(Transform canvas);
     }
