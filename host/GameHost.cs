@@ -92,6 +92,13 @@ namespace GameHostProgram
                 case "slide":
                     Host.Slide(centre, centre + new Vector2(300f, 0f));
                     break;
+                case "drag":
+                    string[] drag = arg.Split(' ');
+                    if (!Host.Drag(drag[0], centre, centre + new Vector2(float.Parse(drag[1], CultureInfo.InvariantCulture), 0f)))
+                    {
+                        output.WriteLine("no active object named " + drag[0]);
+                    }
+                    break;
                 case "hold":
                     Host.Hold(centre, float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
@@ -126,6 +133,10 @@ namespace GameHostProgram
                 {
                     output.WriteLine("text " + text.name + ": " + text.text);
                 }
+            }
+            foreach (Privador.PlayerHealth health in UnityEngine.Object.FindObjectsOfType<Privador.PlayerHealth>())
+            {
+                output.WriteLine("health " + health.tag + ": " + health.Health + "/" + health.maxHealth);
             }
         }
     }

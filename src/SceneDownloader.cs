@@ -46,11 +46,11 @@ public class SceneDownloader : MonoBehaviour {
 		_loadingCircle = GlobalHelper.FindChildGameObject (transform, "LoadingCircle");
 		_locationImage = GetComponent<Image>();
 		_internetWarning = GlobalHelper.FindChildGameObject (transform, "InternetWarning");
-		//Boxing Zone will be default inside the game.
+		//Basketball will be default inside the game.
 		if(saveURLLocally && !SaveManager.HasKey(sceneID.ToString() + "Bundle")) {
 			SaveManager.SetString (sceneID.ToString() + "Bundle", associatedURL + "_" + 1);
 		}
-		if (sceneID == Enums.Scenes.BoxingRing) {
+		if (sceneID == Enums.Scenes.BasketBall) {
 			IsSceneAvailable = true;
 		} else {
 			StartDownload ();

@@ -16,6 +16,7 @@ namespace UnityEngine
         public static bool QuitRequested;
         public static int ErrorCount;
         public static readonly List<string> OpenedUrls = new List<string>();
+        public static readonly List<Vector3[]> DrawnLines = new List<Vector3[]>();
 
         public static string PersistentDataPath
         {
@@ -58,6 +59,7 @@ namespace UnityEngine
             QuitRequested = false;
             ErrorCount = 0;
             OpenedUrls.Clear();
+            DrawnLines.Clear();
             PlayerPrefs.Reload();
             EngineHooks.ResetAreas();
         }
@@ -108,6 +110,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            DrawnLines.Clear();
             Engine.Step();
         }
 

@@ -142,36 +142,45 @@ namespace UnityEngine
         {
         }
 
+        // Lines are kept for the host in Host.DrawnLines (those of the last frame), as the scene view would show them.
         public static void DrawLine(Vector3 start, Vector3 end)
         {
+            Host.DrawnLines.Add(new[] { start, end });
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
+            DrawLine(start, end);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
         {
+            DrawLine(start, end);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
         {
+            DrawLine(start, end);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir)
         {
+            DrawLine(start, start + dir);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
         {
+            DrawLine(start, start + dir);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
+            DrawLine(start, start + dir);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
         {
+            DrawLine(start, start + dir);
         }
     }
 

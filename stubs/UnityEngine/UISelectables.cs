@@ -249,6 +249,8 @@ namespace UnityEngine.UI
         private bool _changed;
         private bool _dragging;
         private bool _live;
+        private Vector2 _dragStartPointer;
+        private Vector2 _dragStartPosition;
         private Scrollbar _hookedH;
         private Scrollbar _hookedV;
         private UnityAction<float> _onH;
@@ -434,6 +436,8 @@ namespace UnityEngine.UI
             if (eventData.button == PointerEventData.InputButton.Left && IsActive())
             {
                 _dragging = true;
+                _dragStartPointer = eventData.position;
+                _dragStartPosition = _position;
             }
         }
 
@@ -443,15 +447,18 @@ namespace UnityEngine.UI
             {
                 return;
             }
+            // As in Unity, the content follows the pointer from where the drag began, so a position
+            // set meanwhile from code (e.g. a snapping scrollbar) is overridden by the next drag.
+            Vector2 moved = eventData.position - _dragStartPointer;
             float hx = Hidden(0);
             float hy = Hidden(1);
             if (horizontal && hx > 0f)
             {
-                SetNormalized(0, _position.x - eventData.delta.x / hx);
+                SetNormalized(0, _dragStartPosition.x - moved.x / hx);
             }
             if (vertical && hy > 0f)
             {
-                SetNormalized(1, _position.y - eventData.delta.y / hy);
+                SetNormalized(1, _dragStartPosition.y - moved.y / hy);
             }
         }
 
