@@ -18,15 +18,16 @@ namespace GameHostProgram
 
         /// <summary>
         /// Starts the server stand-in on a free loopback port and points the game's web requests
-        /// at it, unless a proxy is already set.
+        /// at it, unless a proxy is already set. The daily logins are kept in stateDir (default: the
+        /// server's own).
         /// </summary>
-        public static void StartServer()
+        public static void StartServer(string stateDir = null)
         {
             if (_server != null || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
             {
                 return;
             }
-            _server = GameServer.Server.Start();
+            _server = GameServer.Server.Start(0, null, stateDir);
             Environment.SetEnvironmentVariable("http_proxy", _server.ProxyUrl);
         }
 

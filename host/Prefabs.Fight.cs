@@ -161,7 +161,6 @@ namespace GameHostProgram
         static void BuildInGameMenu(GameObject root)
         {
             root.AddComponent<RectTransform>();
-            root.AddComponent<Canvas>();
             GameObject screens = Build.Ui("Screens", root.transform);
             BuildHud(screens.transform);
 

@@ -60,7 +60,11 @@ namespace GameHostProgram
                 fan.AddComponent<Animator>().runtimeAnimatorController = cheer;
                 fan.AddComponent<CrowdLookAt>();
             }
+            BuildArenaScenery();
         }
+
+        // Scenery and effects of the arenas, built by their own part of this class.
+        static partial void BuildArenaScenery();
 
         private static void IntroRig(string name, Transform parent, float length)
         {

@@ -18,10 +18,21 @@ namespace Game.Tests
         private readonly StringWriter _log = new StringWriter();
         private readonly TextWriter _console = Console.Out;
 
+        private static readonly string ServerState = Path.Combine(Path.GetTempPath(), "game-test-server-" + Guid.NewGuid().ToString("N"));
+
+        static GameTest()
+        {
+            // The tests' requests go to their own server stand-in, whatever proxy the machine has.
+            Environment.SetEnvironmentVariable("http_proxy", null);
+        }
+
         protected GameTest()
         {
             DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            GameHost.StartServer();
+            // Every test is the device's first login of the day.
+            GameHost.StartServer(ServerState);
+            Directory.CreateDirectory(ServerState);
+            File.Delete(Path.Combine(ServerState, "dailyLogins.json"));
             Console.SetOut(_log);
             GameHost.Boot(DataPath);
         }
