@@ -88,7 +88,14 @@ namespace GameHostProgram
                     Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     break;
                 case "tap":
-                    Host.Tap(centre);
+                    // "tap NAME": a touch where the camera sees the named 3-D object.
+                    GameObject target = arg.Length > 0 ? GameObject.Find(arg) : null;
+                    if (arg.Length > 0 && target == null)
+                    {
+                        output.WriteLine("no active object named " + arg);
+                        break;
+                    }
+                    Host.Tap(target != null ? (Vector2)Camera.main.WorldToScreenPoint(target.transform.position) : centre);
                     break;
                 case "slide":
                     Host.Slide(centre, centre + new Vector2(300f, 0f));

@@ -196,6 +196,7 @@ namespace GameHostProgram
             Build.Image("Arrow1", fixture.transform);
             Build.Image("Arrow2", fixture.transform);
             Build.Button("Continue", fixture.transform, "Continue");
+            BuildFixtureSlots(fixture.transform);
             fixture.AddComponent<TournamentFixureUI>().screenID = UIEnums.UIScreenID.TournametFixure;
 
             screens.AddComponent<UIScreenManager>().screenToStart = UIEnums.UIScreenID.HUD;

@@ -51,6 +51,7 @@ namespace GameHostProgram
             Text centre = GameHostProgram.Build.Inactive(GameHostProgram.Build.Text("CentreText", root).gameObject).GetComponent<Text>();
             GameHostProgram.Build.Add<Gratification>("Gratification", null).centreText = centre;
             BuildSystems(root);
+            BuildQuests();
 
             MainMenu menu = canvas.AddComponent<MainMenu>();
             menu.dailyQuest = dailyQuest;

@@ -87,6 +87,7 @@ public class GameOverScreen : UIScreen {
                 contestArcadeWins = SaveManager.GetInt("ContestArcadeWins");
                 contestArcadeWins++;
                 SaveManager.SetInt("ContestArcadeWins", contestArcadeWins);
+                SetLeaderboardScores(contestArcadeWins);
                 SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("ArcadePlayed", arcadePlayed);
                 SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("ArcadeWins", arcadeWon);
                 SingleTon<QuestManager>.Instance.DoneQuestEvent(GameConsts.Enums.QuestEventType.ArcadeParticipate);
@@ -153,7 +154,10 @@ public class GameOverScreen : UIScreen {
     }
 
     void SetLeaderboardScores(int score) {
-
+        LeaderboardContestManager.ContestInfo contest = SingleTon<LeaderboardContestManager>.Instance.contestInfo;
+        if (contest.contestIsOn) {
+            SingleTon<LeaderboardTracker>.Instance.TrackContestLeaderboard(contest.leaderboardID, score);
+        }
     }
 
     public void SetCoinsText(int reward) {

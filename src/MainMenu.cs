@@ -112,6 +112,7 @@ public class MainMenu : MonoBehaviour
 		_coinsText = GlobalHelper.FindChildGameObject(gameObject.transform,"Coins",true).GetComponentInChildren<Text>();
         soundButton = GlobalHelper.FindChildGameObject(transform, "Sound", true).GetComponent<Toggle>();
         arcadeToggle = GlobalHelper.FindChildGameObject(this.transform, "Arcade", true).GetComponent<Toggle>();
+        displayText = dailyQuest.transform.Find("DailyChallenge/Image/Text").GetComponent<Text>();
 
         _arcadePlayer1Index = 0;
         _arcadePlayer2Index = 1;
@@ -223,6 +224,7 @@ public class MainMenu : MonoBehaviour
         if (QuestManager.Instance.IsQuestDataAvailable && !isDisplayed)
         {
             isDisplayed = true;
+            StartCoroutine(DisplayQuest(5f));
         }
 
         // Quit game on Escape

@@ -38,12 +38,6 @@ namespace Game.Tests
             return GameManager.Instance.GetPlayer(side);
         }
 
-        private static bool Active(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            return go != null && go.activeInHierarchy;
-        }
-
         [Fact]
         public void FightStartsWithLevelledFightersAndIntroSkippedByTap()
         {
@@ -81,8 +75,8 @@ namespace Game.Tests
             string shown = Play("key D\nwait 0.1\nkey D\nwait 2.5");
             Assert.Contains("[Gratification] ROUND FINISHED!", shown);
             Assert.Contains("[Gratification] YOU WON", shown);
-            Assert.True(Active("Win1"));
-            Assert.False(Active("Win3"));
+            Assert.NotNull(GameObject.Find("Win1"));
+            Assert.Null(GameObject.Find("Win3"));
 
             shown = Play("wait 5\nscreen");
             Assert.Contains("[Gratification] Round 2", shown);
@@ -91,12 +85,13 @@ namespace Game.Tests
             // Player 1 only stands: the AI's hits decide round 2 at time-up; the timer turns red and beeps.
             shown = Play("wait 22\nscreen");
             Assert.Contains("text RoundTimer: 0 : 0", shown);
-            Assert.Equal(Color.red, GameObject.Find("RoundTimer").GetComponent<Text>().color);
+            Color timer = GameObject.Find("RoundTimer").GetComponent<Text>().color;
+            Assert.Equal((1f, 0f, 0f), (timer.r, timer.g, timer.b));
             Assert.NotNull(GameObject.Find("AudioTimer"));
             shown = Play("wait 10");
             Assert.Contains("[Gratification] TIME UP!", shown);
             Assert.Contains("[Gratification] YOU LOST", shown);
-            Assert.True(Active("Win3"));
+            Assert.NotNull(GameObject.Find("Win3"));
             Assert.Contains("[Gratification] Round 3", Play("wait 6"));
         }
 

@@ -37,6 +37,7 @@ namespace Privador
 
 		private void Start()
 		{
+			StartCoroutine(InitializeQuestData());
 		}
 
 
@@ -103,7 +104,18 @@ namespace Privador
 		/// <param name="eventType"></param>
 		public void DoneQuestEvent(QuestEventType eventType)
 		{
+			if (!IsQuestDataAvailable || eventType != currentQuest.eventType || currentQuest.IsQuestFinished())
+			{
+				return;
+			}
 
+			QuestEventSuccess(true, true);
+
+			if (currentQuest.IsQuestFinished())
+			{
+				GameManager.Instance.AddCoins(currentQuest.rewardAmount);
+				QuestCompleteUI.Instace.ShowQuestComplete(3f, GetCurrentQuestDescription());
+			}
 		}
 
 		/// <summary>
