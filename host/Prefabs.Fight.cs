@@ -107,6 +107,7 @@ namespace GameHostProgram
             c.AddState("Death", 1.5f);
             c.AddTransition(null, "Death", 0f, null, AnimatorCondition.If("Death"));
             c.AddTransition(null, "GetHit", 0f, null, AnimatorCondition.If("GotHit"), AnimatorCondition.IfNot("Death")).CanTransitionToSelf = true;
+            AddSpecialStates(c);
             c.DefaultState = "Idle";
             return c;
         }
@@ -152,6 +153,7 @@ namespace GameHostProgram
                 go.AddComponent<PlayerAttackTrigger>();
             }
             Build.Node("BlobShadow", root.transform);
+            AddSpecialEvents(root);
         }
 
         /// <summary>
@@ -190,6 +192,7 @@ namespace GameHostProgram
             gameOver.tournamentButtons = tournament;
             gameOver.continueButton = Build.Button("ContinueButton", tournament.transform, "Continue").gameObject;
             gameOver.forfeit = Build.Button("ForFeit", tournament.transform, "Forfeit").gameObject;
+            BuildProgress(root.transform, result.transform);
 
             GameObject fixture = Build.Inactive(Build.Ui("TournamentFixure", screens.transform));
             Build.Inactive(Build.Text("YouWonTxt", fixture.transform, "YOU WON THE TOURNAMENT!").gameObject);
@@ -220,7 +223,7 @@ namespace GameHostProgram
             GameObject timer = Build.Inactive(Build.Ui("Timer", hud));
             Text roundTimer = Build.Text("RoundTimer", timer.transform);
             GameObject pauseButton = Build.Inactive(Build.Button("Pause", hud).gameObject);
-            GameObject powerUps = Build.Inactive(Build.Ui("PowerUpPanel", hud));
+            GameObject powerUps = BuildPowerUpPanel(hud);
             foreach (PlayerType side in new[] { PlayerType.Player1, PlayerType.Player2 })
             {
                 GameObject bar = Build.Inactive(Build.Ui(side + "Health", hud));
@@ -263,7 +266,8 @@ namespace GameHostProgram
             screen.tapToSkipText = skip;
             screen.displayWinImage = wins;
             screen.ComboText = combos;
-            screen.specialMoveButtons = new SpecialMoveButton[0];
+            screen.specialMoveButtons = new[] { SpecialButton(hud, PlayerType.Player1), SpecialButton(hud, PlayerType.Player2) };
+            screen.tutorialUI = BuildTutorialUI(hud);
         }
     }
 }

@@ -34,7 +34,6 @@ namespace GameHostProgram
             GameHostProgram.Build.Toggle("DeathMatch", root);
             GameHostProgram.Build.Toggle("Store", root);
             GameObject dailyQuest = GameHostProgram.Build.Ui("DailyQuest", root);
-            GameHostProgram.Build.Text("QuestText", dailyQuest.transform);
 
             GameObject screens = GameHostProgram.Build.Ui("Screens", root);
             InGameDummyScreen main = GameHostProgram.Build.Ui("MainMenuScreen", screens.transform).AddComponent<InGameDummyScreen>();

@@ -93,18 +93,14 @@ public class FightManager : SingleTon<FightManager>
                     {
                         UnlockRageMoveAchievements();
                         winID = 2;
-                        SingleTon<LevelManager>.Instance.ShowRoundWinner(winID, false);
-                        roundStatus = Privador.GameConsts.Enums.RoundStatus.Finished;
-                        player1.AnimController.SetDeathAnim();
+                        StartFinisherMove(winID);
                     }
                 }
                 else if (!player1.Health.IsDead() && player2.Health.IsDead() && !IsPlayerInSplMove())
                 {
                     UnlockRageMoveAchievements();
-                    roundStatus = Privador.GameConsts.Enums.RoundStatus.Finished;
                     winID = 1;
-                    SingleTon<LevelManager>.Instance.ShowRoundWinner(winID, false);
-                    player2.AnimController.SetDeathAnim();
+                    StartFinisherMove(winID);
                 }
                 // --------------------------------------End
                 _time -= Time.deltaTime;
@@ -381,6 +377,7 @@ public class FightManager : SingleTon<FightManager>
 
     private void OnRoundCompleted()
     {
+        StartCoroutine(SetPlayer2FinisherMove(0.5f));
     }
 
     /// <summary>

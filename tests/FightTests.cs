@@ -16,10 +16,11 @@ namespace Game.Tests
             PrivadorGPGS.ClearRecords();
         }
 
-        // The menu with the tutorial done, then Arcade → Fight → Loading into the Basketball arena.
+        // The menu with the tutorial and the special-move help done, then Arcade → Fight → Loading into the Basketball arena.
         private string EnterArena()
         {
             PlayerPrefs.SetInt("TutorialDone", 1);
+            PlayerPrefs.SetString("SpecialMoveInfo", "1_1");
             StartToMainMenu();
             Play("click Arcade\nwait 1");
             UnityEngine.Random.InitState(7);
@@ -72,7 +73,8 @@ namespace Game.Tests
         {
             Assert.Contains("text RoundTimer: 0 : 30", StartFight());
 
-            string shown = Play("key D\nwait 0.1\nkey D\nwait 2.5");
+            // The knock-out goes through the vignette and the swipe prompt, unanswered for its 10 s.
+            string shown = Play("key D\nwait 0.1\nkey D\nwait 16");
             Assert.Contains("[Gratification] ROUND FINISHED!", shown);
             Assert.Contains("[Gratification] YOU WON", shown);
             Assert.NotNull(GameObject.Find("Win1"));
@@ -179,7 +181,8 @@ namespace Game.Tests
         public void MatchEndsOnGameOverWithRewardsCountersAndButtons(string koKeys, string fightText, string result, int coins, int won, string button, string screenAfter)
         {
             StartFight();
-            string ko = "key " + koKeys + "\nwait 0.1\nkey " + koKeys + "\nwait 8.5\n";
+            // A knock-out goes through the finisher: the swipe prompt's 10 s unanswered, or the AI's.
+            string ko = "key " + koKeys + "\nwait 0.1\nkey " + koKeys + "\nwait " + (koKeys == "D" ? "21" : koKeys == "E" ? "12.5" : "8.5") + "\n";
 
             string shown = Play(ko + ko + ko + "wait 3\nscreen\nprefs");
             Assert.Contains("[Gratification] " + fightText, shown);

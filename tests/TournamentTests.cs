@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using MeldeLia;
 using Privador;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +11,15 @@ namespace Game.Tests
 {
     public class TournamentTests : GameTest
     {
+        private static readonly Color Active = new Color(10f / 255f, 151f / 255f, 145f / 255f);
+        private static readonly Color Inactive = new Color(108f / 255f, 108f / 255f, 108f / 255f);
+        private static readonly Color Defeated = new Color(212f / 255f, 0f, 0f);
+
+        public TournamentTests()
+        {
+            PrivadorGPGS.ClearRecords();
+        }
+
         // Seeds coins (and the first arcade fight done), boots into the menu and opens Death Match.
         private string OpenTournament(int coins, bool tutorialDone = true)
         {
@@ -21,6 +32,41 @@ namespace Game.Tests
         private static bool FightOn()
         {
             return GameObject.Find("TournamentScreen/Fight").GetComponent<Button>().interactable;
+        }
+
+        // Death Match entered with 600 coins and every arena bought (opening Arcade makes them available).
+        private string EnterTournament(string pick = "")
+        {
+            PlayerPrefs.SetString("UnlockedLevels", "1_1_1");
+            PlayerPrefs.SetInt("TotalCoins", 600);
+            PlayerPrefs.SetInt("TutorialDone", 1);
+            PlayerPrefs.SetString("SpecialMoveInfo", "1_1");
+            StartToMainMenu();
+            UnityEngine.Random.InitState(3);
+            return Play("click Arcade\nwait 1\nclick DeathMatch\nwait 1\n" + pick + "click Fight\nwait 1\nscreen");
+        }
+
+        // Continue on the fixture, the intro skipped, then two rounds won (D) or lost (E) by knock-out.
+        private string PlayMatch(string key)
+        {
+            // A knock-out ends the round through the finisher: player 1's swipe prompt runs out, the AI's is shorter.
+            string ko = "key " + key + "\nwait 0.1\nkey " + key + "\nwait " + (key == "D" ? "21" : "12.5") + "\n";
+            return Play("click Continue\nwait 5.5\ntap\nwait 1.8\n" + ko + ko + "wait 3\nscreen\nprefs");
+        }
+
+        private static Transform Slot(int i)
+        {
+            return GameObject.Find("Opponent" + i).transform;
+        }
+
+        private static Color Frame(int i)
+        {
+            return Slot(i).Find("Frame").GetComponent<Image>().color;
+        }
+
+        private static Color Arrow(int i)
+        {
+            return GameObject.Find("Arrow" + i).GetComponent<Image>().color;
         }
 
         [Fact]
@@ -55,12 +101,7 @@ namespace Game.Tests
         [Fact]
         public void FightTakesCoinsDrawsArenasAndOpponents()
         {
-            // Every arena bought: opening Arcade makes them available.
-            PlayerPrefs.SetString("UnlockedLevels", "1_1_1");
-            PlayerPrefs.SetInt("TotalCoins", 600);
-            PlayerPrefs.SetInt("TutorialDone", 1);
-            StartToMainMenu();
-            string shown = Play("click Arcade\nwait 1\nclick DeathMatch\nwait 1\ntap Monty\nclick Fight\nwait 1\nscreen");
+            string shown = EnterTournament("tap Monty\n");
             Assert.Contains("scene: Loading", shown);
             Assert.Equal(100, PlayerPrefs.GetInt("TotalCoins"));
             Assert.Equal(GameType.Tournament, GameManager.Instance.gameType);
@@ -70,10 +111,87 @@ namespace Game.Tests
 
             Play("wait 5");
             Assert.Equal(arenas[0], GameManager.Instance.GetCurrentScene());
-            var fixture = GameManager.Instance.deathMatchFixture;
-            Assert.Equal(3, fixture.Count);
-            Assert.DoesNotContain(Players.Johny, fixture.Keys);
-            Assert.Equal(new[] { DMPlayerUI.PlayerState.Active, DMPlayerUI.PlayerState.InActive, DMPlayerUI.PlayerState.InActive }, fixture.Values);
+            Assert.Equal(3, GameManager.Instance.deathMatchFixture.Count);
+            Assert.DoesNotContain(Players.Johny, GameManager.Instance.deathMatchFixture.Keys);
+        }
+
+        [Fact]
+        public void FixtureShowsOpponentsAndContinueStartsFirstMatch()
+        {
+            EnterTournament();
+            Assert.Contains("screen: TournametFixure", Play("wait 5\nscreen"));
+            Players[] opponents = GameManager.Instance.deathMatchFixture.Keys.ToArray();
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(opponents[i].ToString(), Slot(i + 1).Find("P_name").GetComponent<Text>().text);
+                Assert.Equal(opponents[i].ToString(), Slot(i + 1).Find("P_Icon").GetComponent<Image>().sprite.name);
+            }
+            Assert.Equal(new[] { Active, Inactive, Inactive }, new[] { Frame(1), Frame(2), Frame(3) });
+            Assert.Equal(Color.white, Arrow(1));
+            Assert.Null(GameObject.Find("YouWonTxt"));
+
+            Assert.Contains("screen: HUD", Play("click Continue\nwait 1\nscreen"));
+            Assert.Equal(opponents[0] + "(Clone)", GameManager.Instance.GetPlayerGO(PlayerType.Player2).name);
+        }
+
+        [Fact]
+        public void WonMatchesGoOnInNextArenasToTournamentWin()
+        {
+            EnterTournament();
+            Scenes[] arenas = GameManager.Instance.tournamentLocations.ToArray();
+            Play("wait 5");
+            string shown = PlayMatch("D");
+            Assert.Contains("text ResultText: MATCH WON", shown);
+            Assert.Contains("text ForFeitText: Forfeit", shown);
+            Assert.Contains("pref TotalCoins = 350", shown);
+            Assert.Contains("pref TournamentPlayed = 1", shown);
+            Assert.Contains("pref TournamentWon = 1", shown);
+            Assert.Contains(new KeyValuePair<string, long>("CgkI_example_lb_03", 1), PrivadorGPGS.PostedScores);
+            Assert.Contains(new KeyValuePair<string, long>("CgkI_example_lb_04", 1), PrivadorGPGS.PostedScores);
+            Assert.Contains("CgkI_example_ach_02", PrivadorGPGS.UnlockedAchievements);
+
+            // The next match: the fixture in the next arena, the first opponent beaten.
+            Assert.Contains("screen: TournametFixure", Play("click ContinueButton\nwait 6\nscreen"));
+            Assert.Equal(arenas[1], GameManager.Instance.GetCurrentScene());
+            Assert.Equal(new[] { Defeated, Active, Inactive }, new[] { Frame(1), Frame(2), Frame(3) });
+            Assert.True(Slot(1).Find("DefeatImg").gameObject.activeSelf);
+            Assert.Equal((Color.red, Color.white), (Arrow(1), Arrow(2)));
+
+            PlayMatch("D");
+            Play("click ContinueButton\nwait 6");
+            shown = PlayMatch("D");
+            Assert.Equal(arenas[2], GameManager.Instance.GetCurrentScene());
+            Assert.Contains("text ResultText: MATCH WON!", shown);
+            Assert.DoesNotContain("ForFeitText", shown);
+            Assert.Contains("pref TotalCoins = 1600", shown);
+            Assert.Contains("pref TournamentWon = 2", shown);
+
+            // The result screen closes itself (and clears its state) as the fixture opens.
+            Assert.Contains("text YouWonTxt: YOU WON THE TOURNAMENT!", Play("click ContinueButton\nwait 1\nscreen"));
+            Assert.Null(GameObject.Find("GameOver"));
+            Assert.Equal(GameOverState.None, GameOverScreen.gameOverType);
+            Assert.Contains("scene: MainMenu", Play("click Continue\nwait 6\nscreen"));
+            Assert.Empty(GameManager.Instance.deathMatchFixture);
+            Assert.Empty(GameManager.Instance.tournamentLocations);
+            Assert.Equal(0, GameManager.Instance.deathMatchCurrentIndex);
+            Assert.Equal(0, Host.ErrorCount);
+        }
+
+        [Fact]
+        public void LostMatchEndsTournamentAndEscapeLeavesAtOnce()
+        {
+            EnterTournament();
+            Play("wait 5");
+            string shown = PlayMatch("E");
+            Assert.Contains("text ResultText: YOU LOST!", shown);
+            Assert.DoesNotContain("ContinueButtonText", shown);
+            Assert.Contains("pref TotalCoins = 100", shown);
+            Assert.Contains("pref TournamentPlayed = 1", shown);
+            Assert.Contains("pref TournamentWon = 0", shown);
+            Assert.Equal(new[] { new KeyValuePair<string, long>("CgkI_example_lb_03", 1) }, PrivadorGPGS.PostedScores);
+
+            Assert.Contains("scene: Loading", Play("key Escape\nwait 0.1\nscreen"));
+            Assert.Contains("scene: MainMenu", Play("wait 6\nscreen"));
         }
     }
 }

@@ -269,6 +269,7 @@ namespace Privador
             public override void DoBeforeEntering()
             {
                 _player.AnimController.SetSpecialMove(false);
+                SingleTon<FightManager>.Instance.IncrementSpecialMoveCounter();
                 if (CrowdVolumeController.Instance != null)
                 {
                     CrowdVolumeController.Instance.BoostCrowdVol(1f, Random.Range(5f, 8f));

@@ -104,7 +104,7 @@ namespace Privador
 		/// <param name="eventType"></param>
 		public void DoneQuestEvent(QuestEventType eventType)
 		{
-			if (!IsQuestDataAvailable || eventType != currentQuest.eventType || currentQuest.IsQuestFinished())
+			if (eventType != currentQuest.eventType || currentQuest.IsQuestFinished())
 			{
 				return;
 			}

@@ -2,6 +2,7 @@
 // OnDisable/OnDestroy bookkeeping, deferred destroys, scene loading and one frame in Unity's order.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -48,6 +49,30 @@ namespace UnityEngine
             s_Dirty = false;
             Coroutines.Clear();
             Messages.ClearCache();
+            DropStaticSubscriptions();
+        }
+
+        // The scripts' static events lose the subscriptions of the objects just dropped, as their OnDestroy would do.
+        private static void DropStaticSubscriptions()
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (!Array.Exists(a.GetReferencedAssemblies(), n => n.Name == "UnityEngine"))
+                {
+                    continue;
+                }
+                foreach (Type t in a.GetTypes())
+                {
+                    foreach (FieldInfo f in t.IsGenericTypeDefinition ? new FieldInfo[0] : t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        Delegate d = typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly ? (Delegate)f.GetValue(null) : null;
+                        if (d != null)
+                        {
+                            f.SetValue(null, Delegate.Combine(Array.FindAll(d.GetInvocationList(), c => !(c.Target is Object))));
+                        }
+                    }
+                }
+            }
         }
 
         internal static void RegisterObject(GameObject go)
