@@ -16,9 +16,16 @@ namespace GameHostProgram
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                if (!GameHost.Execute(line, Console.Out))
+                try
                 {
-                    break;
+                    if (!GameHost.Execute(line, Console.Out))
+                    {
+                        break;
+                    }
+                }
+                catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine("cannot read the command '" + line + "': " + e.Message);
                 }
             }
             GameHost.StopServer();
