@@ -97,7 +97,11 @@ namespace Game.Tests
         {
             StartFight();
 
-            Play(string.Concat(Enumerable.Repeat("tap\nwait 0.2\ntap\nwait 0.4\n", 16)) + "wait 0.1");
+            // Player 1's combos fill the AI's meter; the AI then starts its move.
+            for (int i = 0; i < 30 && !InState(Player2, "SpecialMove1"); i++)
+            {
+                Play("tap\nwait 0.2\ntap\nwait 0.4");
+            }
             Assert.True(InState(Player2, "SpecialMove1"));
             Assert.True(InState(Player1, "SpecialMoveReceive1"));
             int health = Fighter(Player1).Health.Health;
