@@ -208,6 +208,7 @@ namespace GameHostProgram
             HudUIDescription help = root.AddComponent<HudUIDescription>();
             help.panel = Build.Inactive(Build.Ui("Description", root.transform));
             help.message = Build.Text("DescriptionText", help.panel.transform);
+            Build.Button("DescriptionClose", help.panel.transform, "OK").onClick.AddListener(help.Close);
         }
 
         /// <summary>

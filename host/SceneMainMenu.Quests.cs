@@ -4,8 +4,6 @@ namespace GameHostProgram
 {
     public static partial class MainMenuScene
     {
-        static partial void BuildQuests();
-
         // The quest manager, kept across scenes from the first menu; the current quest is entry 0 of
         // the server's list.
         static partial void BuildQuests()

@@ -63,5 +63,7 @@ namespace GameHostProgram
         static partial void BuildTournament(Transform screens);
 
         static partial void BuildSystems(Transform canvas);
+
+        static partial void BuildQuests();
     }
 }

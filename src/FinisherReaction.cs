@@ -6,6 +6,7 @@ public class FinisherReaction : StateMachineBehaviour
    
     
     private bool _finisherPFXSpawned;
+    private bool _questEventSent;
     /// <summary>
     /// Fraction of the clip, as normalizedTime, at which the effect spawns; 1.0 is the end of the
     /// first loop.
@@ -20,6 +21,7 @@ public class FinisherReaction : StateMachineBehaviour
     {        
         // Reset on each entry so the effect spawns once per entry.
         _finisherPFXSpawned = false;
+        _questEventSent = false;
         // Listeners receive the state's length in seconds to time the win message.
         StartWinMsgDelay(stateInfo.length);
     }
@@ -43,10 +45,12 @@ public class FinisherReaction : StateMachineBehaviour
            }
         
         Player p = animator.GetComponent<Player>();
-        // Past the halfway point this fires on every update for a Player2 performer, not just
-        // once.
-        if(stateInfo.normalizedTime > 0.5f && p && p.playerType == Privador.GameConsts.Enums.PlayerType.Player2)
+        // Once per entry, past the halfway point, when Player2 takes the finisher.
+        if(!_questEventSent && stateInfo.normalizedTime > 0.5f && p && p.playerType == Privador.GameConsts.Enums.PlayerType.Player2)
+        {
+            _questEventSent = true;
             SingleTon<QuestManager>.Instance.DoneQuestEvent(Privador.GameConsts.Enums.QuestEventType.PerformFinisherMove);
+        }
         
     }
 

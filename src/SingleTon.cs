@@ -35,10 +35,11 @@ public class SingleTon<T> : MonoBehaviour where T : MonoBehaviour
         set
         {
             _doNotDestroyOnLoad = value;
-            if (Instance != null)
+            if (_instance == null)
             {
-                KeepIfMarked();
+                _instance = FindObjectOfType(typeof(T)) as T;
             }
+            KeepIfMarked();
         }
     }
 

@@ -11,17 +11,21 @@ namespace Privador.UI {
     {
         public float coolDownTime = 1f;
 
+        private bool _coolingDown;
+
         public void StartCoolDown()
         {
             UIHelper.Instance.StartTimer(coolDownTime, this);
             GetComponent<Button>().interactable = false;
+            _coolingDown = true;
         }
 
         void Update()
         {
-            if (!GetComponent<Button>().interactable && UIHelper.Instance.GetTimeLeft(this) <= 0f)
+            if (_coolingDown && UIHelper.Instance.GetTimeLeft(this) <= 0f)
             {
                 GetComponent<Button>().interactable = true;
+                _coolingDown = false;
             }
         }
     }
