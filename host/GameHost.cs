@@ -95,14 +95,15 @@ namespace GameHostProgram
                         output.WriteLine("no active object named " + arg);
                         break;
                     }
-                    Host.Tap(target != null ? (Vector2)Camera.main.WorldToScreenPoint(target.transform.position) : centre);
+                    Host.Tap(TouchPoint(target, centre));
                     break;
                 case "slide":
                     Host.Slide(centre, centre + new Vector2(300f, 0f));
                     break;
                 case "drag":
                     string[] drag = arg.Split(' ');
-                    if (!Host.Drag(drag[0], centre, centre + new Vector2(float.Parse(drag[1], CultureInfo.InvariantCulture), 0f)))
+                    Vector2 from = TouchPoint(GameObject.Find(drag[0]), centre);
+                    if (!Host.Drag(drag[0], from, from + new Vector2(float.Parse(drag[1], CultureInfo.InvariantCulture), 0f)))
                     {
                         output.WriteLine("no active object named " + drag[0]);
                     }
@@ -126,6 +127,12 @@ namespace GameHostProgram
                     break;
             }
             return !Host.QuitRequested;
+        }
+
+        // Where the camera sees a 3-D object; a UI object, or none, is touched at the centre.
+        private static Vector2 TouchPoint(GameObject target, Vector2 centre)
+        {
+            return target != null && !(target.transform is RectTransform) ? (Vector2)Camera.main.WorldToScreenPoint(target.transform.position) : centre;
         }
 
         private static void PrintScreen(TextWriter output)

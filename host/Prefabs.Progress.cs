@@ -7,8 +7,8 @@ namespace GameHostProgram
     {
         static partial void BuildProgress(Transform canvas, Transform gameOver);
 
-        // The result screen's player level and ability bars, and the canvas's quest message, which
-        // opens through IsOpen.
+        // The result screen's player level and ability bars (listed in the group, as the scene holds
+        // them), and the canvas's quest message, which opens through IsOpen.
         static partial void BuildProgress(Transform canvas, Transform gameOver)
         {
             AbilityGroupUI group = Build.Ui("Abilities", gameOver).AddComponent<AbilityGroupUI>();
@@ -19,7 +19,9 @@ namespace GameHostProgram
                 Build.Text("LevelNo", bar.transform);
                 Build.Text("CurrentVal", bar.transform);
                 Build.Image("Filler", bar.transform);
-                bar.AddComponent<AbilityUIElement>().abiltyType = ability;
+                AbilityUIElement element = bar.AddComponent<AbilityUIElement>();
+                element.abiltyType = ability;
+                group.abilityUIs.Add(element);
             }
 
             GameObject quest = Build.Ui("QuestComplete", canvas);

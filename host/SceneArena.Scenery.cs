@@ -23,7 +23,8 @@ namespace GameHostProgram
             foreach (string part in new[] { "Pillar", "Beam" })
             {
                 GameObject go = Build.Node(part, null);
-                go.transform.position = new Vector3(part == "Pillar" ? -6f : -5.2f, 1f, -6f);
+                // Between the fight camera (about z -4, looking +z) and the fighters (z 0).
+                go.transform.position = new Vector3(part == "Pillar" ? 0f : 0.8f, 1.5f, -2.5f);
                 go.AddComponent<BoxCollider>();
                 go.AddComponent<MeshRenderer>().sharedMaterial = normal;
                 MaterialHolder holder = go.AddComponent<MaterialHolder>();

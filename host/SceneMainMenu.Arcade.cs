@@ -17,6 +17,9 @@ namespace GameHostProgram
             CommonElements common = B.Add<CommonElements>("CommonElements", null);
             common.player1ModelGroup = Models("Player1Models", common.transform, Players.Akira);
             common.player2ModelGroup = Models("Player2Models", common.transform, Players.Johny, Players.Ismail, Players.Ganpat, Players.Ghodpade);
+            // Player 1's models stand on the camera's left, player 2's on its right.
+            common.player1ModelGroup.transform.position = new Vector3(-1.5f, 0f, 5f);
+            common.player2ModelGroup.transform.position = new Vector3(1.5f, 0f, 5f);
 
             GameObject go = B.Inactive(B.Ui("ArcadeScreen", screens));
             Transform screen = go.transform;
@@ -44,10 +47,17 @@ namespace GameHostProgram
             Image[] images = new Image[3];
             Sprite[] sprites = new Sprite[3];
             Arena[] arenas = { Arena.BasketBall, Arena.Dockyard, Arena.BoxingRing };
+            // The links the downloadable arenas remember as their bundles until a download saves another.
+            string[] links = { string.Empty, Privador.GameConsts.Links.dockyardURL, Privador.GameConsts.Links.boxingRingURL };
             for (int i = 0; i < 3; i++)
             {
                 images[i] = B.Image(arenas[i].ToString(), content);
-                images[i].gameObject.AddComponent<SceneDownloader>().sceneID = arenas[i];
+                SceneDownloader downloader = images[i].gameObject.AddComponent<SceneDownloader>();
+                downloader.sceneID = arenas[i];
+                downloader.saveURLLocally = i > 0;
+                downloader.associatedURL = links[i];
+                // The download's progress bar, shown by SceneDownloader while it runs.
+                downloader.filler = B.Image("Filler", B.Inactive(B.Ui("Progress", images[i].transform)).transform);
                 B.Inactive(B.Ui("LoadingCircle", images[i].transform));
                 B.Inactive(B.Text("InternetWarning", images[i].transform, "No internet connection").gameObject);
                 sprites[i] = Sprite.Create(new Texture2D(8, 8), new Rect(0f, 0f, 8f, 8f), Vector2.zero);

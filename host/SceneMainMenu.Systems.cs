@@ -6,7 +6,8 @@ namespace GameHostProgram
 {
     public static partial class MainMenuScene
     {
-        // The menu's systems: credits, version prompt, daily reward, contest manager and a contest model.
+        // The menu's systems: credits, version prompt, daily reward, contest manager, the contest's
+        // message (its button, and the backdrop, text and OK button it opens) and a contest model.
         // The version check itself runs in the Splash, since VersionInfoUI reads its result in Start.
         static partial void BuildSystems(Transform canvas)
         {
@@ -35,6 +36,11 @@ namespace GameHostProgram
 
             // Kept across scenes; a copy in a reloaded menu destroys itself.
             B.Add<LeaderboardContestManager>("LeaderboardContestManager", null);
+            Transform contest = B.Ui("ContestInfo", canvas).transform;
+            B.Button("Btn_ContestMsg", contest, "Contest");
+            B.Inactive(B.Image("ContestMsgBG", contest).gameObject);
+            B.Inactive(B.Text("ContestMsgTxt", contest).gameObject);
+            B.Inactive(B.Button("Btn_ContestOk", contest, "OK").gameObject);
             GameObject model = B.Node("ContestPlayer", null);
             B.Add<SkinnedMeshRenderer>("Body_geo", model.transform).sharedMaterial = new Material(Shader.Find("Standard"));
             B.Add<SkinnedMeshRenderer>("AI_hair_03", model.transform).sharedMaterial = new Material(Shader.Find("Standard"));

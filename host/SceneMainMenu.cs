@@ -33,6 +33,14 @@ namespace GameHostProgram
             Toggle arcade = GameHostProgram.Build.Toggle("Arcade", root);
             GameHostProgram.Build.Toggle("DeathMatch", root);
             GameHostProgram.Build.Toggle("Store", root);
+            // The mode buttons' inner images, set back to white as they are pressed and released.
+            foreach (string mode in new[] { "Arcade", "DeathMatch", "Store" })
+            {
+                root.Find(mode).gameObject.AddComponent<ChangeButtonImage>();
+                GameHostProgram.Build.Image("Image", root.Find(mode));
+            }
+            // Swipes on the left half for player 1, on the right half for player 2.
+            GameHostProgram.Build.Add<CharacterSwipeControl>("CharacterSwipeControl", null);
             GameObject dailyQuest = GameHostProgram.Build.Ui("DailyQuest", root);
 
             GameObject screens = GameHostProgram.Build.Ui("Screens", root);

@@ -95,10 +95,10 @@ public class Ability
                 }
                 if (_levelsAquired < _maxAbilityLevel)
                 {
-                    // Subtracting the filled amount from the target carries leftover XP into the
-                    // next level; with cost 200, gaining 250 from 0 ends at 50 of 400.
-                    temp -= _currentXPValue;
-                    _currentXPValue = 0;
+                    // Subtracting the level's cost from the target and the value carries leftover
+                    // XP into the next level; with cost 200, 178 plus 30 ends at 8 of 400.
+                    temp -= _xpRequiredToAchiveNextLevel;
+                    _currentXPValue -= _xpRequiredToAchiveNextLevel;
                     _xpRequiredToAchiveNextLevel *= _xpMultiplier;
                 }
                 else

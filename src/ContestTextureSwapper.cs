@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Applies the contest body and hair textures once, on the first Update.
+/// Applies the contest body and hair textures once, on the first Update after both have arrived.
 /// </summary>
 public class ContestTextureSwapper : MonoBehaviour {
 
@@ -18,8 +18,6 @@ public class ContestTextureSwapper : MonoBehaviour {
 
     void Update()
     {
-        // The flag is set even when a texture is still null, so a texture that arrives later is
-        // never applied.
         if(!_isTextureModified)
         {
             if(LeaderboardContestManager.Instance.bodyTex != null)
@@ -37,7 +35,7 @@ public class ContestTextureSwapper : MonoBehaviour {
                     hairRenderer.material.mainTexture = LeaderboardContestManager.Instance.hairTex;
                 }
             }
-            _isTextureModified = true;
+            _isTextureModified = LeaderboardContestManager.Instance.bodyTex != null && LeaderboardContestManager.Instance.hairTex != null;
         }
     }
 

@@ -93,11 +93,11 @@ public class InputManager : MonoBehaviour
                 deltaPos = endPos - startPos;
                 // Movement over 30 pixels from start to release is a slide; a shorter one is a
                 // tap; a release after a block gives neither.
-                if (deltaPos.magnitude > 30 && !blocked)
+                if (deltaPos.magnitude > 30 && !_touchBlocked)
                 {
                     slided = true;
                 }
-                else if (!blocked)
+                else if (!_touchBlocked)
                 {
                     tapped = true;
                 }
@@ -109,6 +109,8 @@ public class InputManager : MonoBehaviour
 
     float _blockTimer;
     bool _startBlockTimer;
+    // Whether the current touch has become a block; kept until its release.
+    bool _touchBlocked;
 
     /// <summary>
     /// A touch held without moving for more than 0.8 s becomes a block; blocked is cleared each
@@ -122,6 +124,7 @@ public class InputManager : MonoBehaviour
             if (!tapped && !moving && _blockTimer > 0.8f && !slided)
             {
                 blocked = true;
+                _touchBlocked = true;
             }
         }
     }
@@ -129,6 +132,7 @@ public class InputManager : MonoBehaviour
     void ResetBlockParams()
     {
         blocked = false;
+        _touchBlocked = false;
         _startBlockTimer = false;
         _blockTimer = 0;
     }

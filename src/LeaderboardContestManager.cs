@@ -122,10 +122,10 @@ public class LeaderboardContestManager :  SingleTon<LeaderboardContestManager> {
 		else{
 			WWW www = new WWW( url );
 			yield return www;
-			// The error is only logged; the texture is still set and the bytes still written, so a
-			// failed download can end up cached.
+			// A failed download is logged and neither set nor cached.
 			if (!string.IsNullOrEmpty( www.error )){
 				Debug.Log( www.error );
+				yield break;
 			}
 			SetTexture( www.texture, texType );
 			File.WriteAllBytes( localPath, www.bytes );

@@ -240,7 +240,7 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
         locationImages[yesEventLevelIndex].GetComponent<Image> ().sprite = enabledSprites[yesEventLevelIndex];
 		locationImages [yesEventLevelIndex].GetComponent<Image> ().color = new Color (1, 1, 1, 1);
 		ShowFightButtonLvlSel ();
-		scenes[_currentSceneIndex].StartDownload();
+		scenes[yesEventLevelIndex].StartDownload();
         CheckAchievements();
 	}
     private bool IsAllLocationsBaught()

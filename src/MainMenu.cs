@@ -316,6 +316,13 @@ public class MainMenu : MonoBehaviour
                 break;
             case ("Btn_ContestMsg"):
                 {
+                    Transform parentTrans = button.transform.parent;
+
+                    GlobalHelper.FindChildGameObject(parentTrans.transform, "ContestMsgBG",true).SetActive(true);
+                    GameObject msgTxt = GlobalHelper.FindChildGameObject(parentTrans.transform, "ContestMsgTxt",true);
+                    msgTxt.SetActive(true);
+                    msgTxt.GetComponent<Text>().text = SingleTon<LeaderboardContestManager>.Instance.contestInfo.contestInfoMsg;
+                    GlobalHelper.FindChildGameObject(parentTrans.transform, "Btn_ContestOk",true).SetActive(true);
                 }
                 break;
             case ("Btn_ContestOk"):

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Reflection;
 using GameHostProgram;
 using Privador;
@@ -112,44 +111,51 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuyingArenaAsksThenUnlocksChargesAndTracks()
+        public void BuyingArenaAsksThenUnlocksChargesDownloadsItAndTracks()
         {
-            OpenArcade(7000, arenas: "1_1_0");
-            string shown = Play("drag LevelSelection -600\nwait 0.5\nclick Loc2Lock\nscreen\nwait 2");
+            // The basketball court stays centred while the boxing ring is bought.
+            OpenArcade(14000, arenas: "1_0_1");
+            string shown = Play("click Loc3Lock\nscreen\nwait 2");
             Assert.Contains("text Message: Insufficient coins", shown);
-            Assert.Null(GameObject.Find("Loc3Lock"));
+            Assert.Null(GameObject.Find("Loc2Lock"));
 
-            PlayerPrefs.SetInt("TotalCoins", 7500);
-            shown = Play("click Loc2Lock\nscreen\nclick Yes\nwait 1");
+            PlayerPrefs.SetInt("TotalCoins", 15000);
+            shown = Play("click Loc3Lock\nscreen\nclick Yes\nwait 1");
             Assert.Contains("You need Internet connection to download this location.", shown);
             Assert.Equal("1_1_1", PlayerPrefs.GetString("UnlockedLevels"));
             Assert.Equal(0, PlayerPrefs.GetInt("TotalCoins"));
-            Assert.Null(GameObject.Find("Loc2Lock"));
-            Assert.Equal(Arena.Dockyard, GameManager.Instance.SceneToLoad);
+            Assert.Null(GameObject.Find("Loc3Lock"));
+            Assert.Contains("Download started for URL : http://content.example/Akira/boxingzone.unity3d with VERSION : 1", shown);
+            Assert.Contains(Arena.BoxingRing, LocationManager.Instance.playableLocations);
+            Assert.Equal(Arena.BasketBall, GameManager.Instance.SceneToLoad);
             Assert.Contains("achievement unlocked: CgkI_example_ach_05", shown);
             Assert.Contains("achievement unlocked: CgkI_example_ach_06", shown);
         }
 
         [Fact]
-        public void BoughtArenaDownloadsFromConfigAndFallsBackToRememberedLinkOffline()
+        public void BoughtArenaFallsBackToRememberedLinkOfflineAndDownloadsFromConfigOnline()
         {
+            // A first start offline: the arena's own link is tried and fails.
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1/");
             string shown = OpenArcade(200, arenas: "1_0_1");
+            Assert.Contains("Error reading Config file", shown);
+            Assert.Contains("Download started for URL : http://studio.example/Akira/warehouse.unity3d with VERSION : 1", shown);
+            Assert.NotNull(GameObject.Find("Dockyard/InternetWarning"));
+            Assert.Null(GameObject.Find("Dockyard/LoadingCircle"));
+            Assert.DoesNotContain("IndexOutOfRange", Log);
+            Assert.DoesNotContain(Arena.Dockyard, LocationManager.Instance.playableLocations);
+
+            Environment.SetEnvironmentVariable("http_proxy", _proxy);
+            GameHost.Boot(DataPath);
+            shown = OpenArcade(200, arenas: "1_0_1");
             Assert.Contains("Download started for URL : " + Warehouse + " with VERSION : 4", shown);
             Assert.Equal(Warehouse + "_4", PlayerPrefs.GetString("DockyardBundle"));
             Assert.NotNull(AssetBundleManager.getAssetBundle(Warehouse, 4));
             Assert.Contains(Arena.Dockyard, LocationManager.Instance.playableLocations);
-
-            // Offline, with the bundle gone from the cache: the remembered link is tried and fails.
-            Directory.Delete(Path.Combine(DataPath, "AssetBundleCache"), true);
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1/");
-            GameHost.Boot(DataPath);
-            ForgetBundles();
-            shown = OpenArcade(200, arenas: "1_0_1");
-            Assert.Contains("Error reading Config file", shown);
-            Assert.Contains("Download started for URL : " + Warehouse + " with VERSION : 4", shown);
-            Assert.NotNull(GameObject.Find("Dockyard/InternetWarning"));
-            Assert.Null(GameObject.Find("Dockyard/LoadingCircle"));
-            Assert.DoesNotContain(Arena.Dockyard, LocationManager.Instance.playableLocations);
+            // The progress bar filled while the download ran, and is hidden once it is done.
+            Transform progress = GameObject.Find("Dockyard").transform.Find("Progress");
+            Assert.False(progress.gameObject.activeSelf);
+            Assert.Equal(1f, progress.Find("Filler").GetComponent<Image>().fillAmount);
         }
 
         [Fact]

@@ -40,23 +40,18 @@ namespace Game.Tests
         [Fact]
         public void UiHelpersColourButtonSwipeHalvesAndCoolDown()
         {
-            GameObject play = Build.Ui("Btn_Play", null);
-            play.AddComponent<ChangeButtonImage>();
-            Image image = Build.Image("Image", play.transform);
+            StartToMainMenu();
+            Image image = GameObject.Find("Store/Image").GetComponent<Image>();
             image.color = Color.grey;
-            Host.Pointer("Btn_Play", true);
+            Play("click Store");
             Assert.Equal(Color.white, image.color);
 
-            Build.Add<CharacterSwipeControl>("CharacterSelect", null);
-            int start = Log.Length;
-            Host.Slide(new Vector2(100f, 300f), new Vector2(400f, 300f));
-            Host.Slide(new Vector2(1200f, 300f), new Vector2(800f, 300f));
-            Host.Slide(new Vector2(100f, 300f), new Vector2(150f, 300f));
-            Host.Slide(new Vector2(500f, 300f), new Vector2(900f, 300f));
-            string swipes = string.Join(",", Log.Substring(start).Split('\n').Where(l => l.Contains("Swipe")).Select(l => l.Trim()));
-            Assert.Equal("Right Swipe,player2 Left Swipe", swipes);
+            // Player 1's models stand left of the screen's middle, player 2's right of it; a swipe
+            // that is short or crosses the middle counts for neither.
+            string swipes = Play("drag Akira -300\ndrag Johny 300\ndrag Akira 50\ndrag Akira 300");
+            swipes = string.Join(",", swipes.Split('\n').Where(l => l.Contains("Swipe")).Select(l => l.Trim()));
+            Assert.Equal("Left Swipe,player2 Right Swipe", swipes);
 
-            Build.Add<UIHelper>("UIHelper", null);
             GameObject shop = Build.Ui("ShopScreen", null);
             Button buy = Build.Button("Buy", shop.transform);
             CoolDownButton coolDown = buy.gameObject.AddComponent<CoolDownButton>();

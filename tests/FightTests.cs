@@ -66,6 +66,9 @@ namespace Game.Tests
             Assert.DoesNotContain("TapToSkip", shown);
             Assert.Contains("[Gratification] Round 1", shown);
             Assert.Contains("[Gratification] FIGHT!", shown);
+            // The pillar between the camera and the fighters is see-through.
+            MaterialHolder pillar = GameObject.Find("Pillar").GetComponent<MaterialHolder>();
+            Assert.Same(pillar.transparent, pillar.GetComponent<Renderer>().sharedMaterial);
         }
 
         [Fact]
@@ -112,9 +115,9 @@ namespace Game.Tests
 
             Play("wait 1\nslide");
             Assert.True(p1.AnimController.IsInState("HeavyAttack1"));
+            // The release of a held touch, a block, ends the block and is no tap.
             Play("wait 1.2\nhold 1");
-            Assert.Equal(PlayerStates.Block, p1.CurrentPlayerState);
-            Play("wait 0.1");
+            Assert.False(InputManager.Instance.tapped);
             Assert.Equal(PlayerStates.Idle, p1.CurrentPlayerState);
 
             Play("key L\nwait 0.1");

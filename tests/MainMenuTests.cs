@@ -208,7 +208,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ContestImagesAreCachedAndPutOnTheModelOfTheNextMenu()
+        public void ContestImagesAreCachedAndPutOnTheModelAndItsMessageOpensAndCloses()
         {
             StartToMainMenu();
             Assert.Contains("pref CurrentContestLeaderboardID = CgkIcontest0001", Play("prefs"));
@@ -217,13 +217,17 @@ namespace Game.Tests
                 Assert.True(File.Exists(Path.Combine(DataPath, file + ".png")));
             }
             LeaderboardContestManager contest = LeaderboardContestManager.Instance;
+            ContestTextureSwapper model = GameObject.Find("ContestPlayer").GetComponent<ContestTextureSwapper>();
+            Assert.Same(contest.bodyTex, model.bodyRenderer.material.mainTexture);
+            Assert.Same(contest.hairTex, model.hairRenderer.material.mainTexture);
+
+            Assert.Contains("text ContestMsgTxt: Top the contest leaderboard this week", Play("click Btn_ContestMsg\nscreen"));
+            Assert.DoesNotContain("ContestMsgTxt", Play("click Btn_ContestOk\nscreen"));
+            Assert.Null(GameObject.Find("ContestMsgBG"));
 
             Application.LoadLevel("MainMenu");
             Play("wait 0.5");
             Assert.Same(contest, LeaderboardContestManager.Instance);
-            ContestTextureSwapper model = GameObject.Find("ContestPlayer").GetComponent<ContestTextureSwapper>();
-            Assert.Same(contest.bodyTex, model.bodyRenderer.material.mainTexture);
-            Assert.Same(contest.hairTex, model.hairRenderer.material.mainTexture);
         }
 
         [Theory]
@@ -241,12 +245,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ContestOffFetchesNoImages()
+        public void ContestOffFetchesNoImagesAndAMissingImageIsNotCached()
         {
             Serve(Day, "contest.example/Akira/Contest/contestDetails.php", "{\"isContestOn\":0}");
             StartToMainMenu();
             Assert.Contains("Contest if Off", Log);
             Assert.False(LeaderboardContestManager.Instance.contestInfo.contestIsOn);
+            Assert.False(File.Exists(Path.Combine(DataPath, "bodyTex.png")));
+
+            Serve(Day, "contest.example/Akira/Contest/contestDetails.php",
+                "{\"isContestOn\":1,\"playerTexPath\":\"http://contest.example/Akira/Contest/images/playerTex.png\"}");
+            Restart();
+            Assert.True(LeaderboardContestManager.Instance.contestInfo.contestIsOn);
+            Assert.Null(LeaderboardContestManager.Instance.bodyTex);
             Assert.False(File.Exists(Path.Combine(DataPath, "bodyTex.png")));
         }
     }

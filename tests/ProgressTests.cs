@@ -133,19 +133,19 @@ namespace Game.Tests
         [Fact]
         public void FightXPFillsBarsGainsLevelsSavedForFighterAndNextFightIsStronger()
         {
-            PlayerPrefs.SetString("AkiraAbilities", "00@00_195_200@01_0_400@01_0_400");
+            PlayerPrefs.SetString("AkiraAbilities", "00@00_198_200@01_0_400@01_0_400");
             WinArcadeFight(hits: 1);
             ResultScreen();
             Player before = GameManager.Instance.GetPlayer(Privador.GameConsts.Enums.PlayerType.Player1);
             int[] damage = { before.properties.l2Damage, before.properties.h1Damage };
 
-            // 195 + 10 passes the cost 200: level 1 with 5 of 400, achievement "Moving Up"; the mean
-            // level (1 + 1 + 1) / 3 is shown.
+            // 198 + 10 passes the cost 200 by 8: level 1 with 8 of 400, achievement "Moving Up"; the
+            // mean level (1 + 1 + 1) / 3 is shown.
             Assert.Equal("01 01 01", Texts("LevelNo"));
-            Assert.Equal("5/400 0/400 0/400", Texts("CurrentVal"));
-            Assert.Equal(0.0125f, GameObject.Find("Attack/Filler").GetComponent<Image>().fillAmount);
+            Assert.Equal("8/400 0/400 0/400", Texts("CurrentVal"));
+            Assert.Equal(0.02f, GameObject.Find("Attack/Filler").GetComponent<Image>().fillAmount);
             Assert.Equal("01", Texts("PlayerLevel"));
-            Assert.Equal("01@01_5_400@01_0_400@01_0_400", PlayerPrefs.GetString("AkiraAbilities"));
+            Assert.Equal("01@01_8_400@01_0_400@01_0_400", PlayerPrefs.GetString("AkiraAbilities"));
             Assert.Equal("00@00_0_200@00_0_200@00_0_200", PlayerPrefs.GetString("JohnyAbilities"));
             Assert.Contains("CgkI_example_ach_09", PrivadorGPGS.UnlockedAchievements);
 
@@ -153,6 +153,13 @@ namespace Game.Tests
             PlayerProperties.PlayerProps after = GameManager.Instance.GetPlayer(Privador.GameConsts.Enums.PlayerType.Player1).properties;
             Assert.Equal(new[] { 7, 10 }, damage);
             Assert.Equal(new[] { 8, 11 }, new[] { after.l2Damage, after.h1Damage });
+
+            // A gain that fills in one step shows on the result screen as it is saved.
+            Play("wait 3.5\ntap");
+            WinRounds(hits: 1);
+            ResultScreen();
+            Assert.Equal("18/400 0/400 0/400", Texts("CurrentVal"));
+            Assert.Equal("01@01_18_400@01_0_400@01_0_400", PlayerPrefs.GetString("AkiraAbilities"));
         }
     }
 }
