@@ -93,12 +93,12 @@ public class StateMachine
 
 	public void ChangeState( uint ID )
 	{
-		_currentStateID = ID;
-
+		// An ID that no added state has changes nothing.
 		foreach(FSMState state in _states)
 		{
-			if(state.StateID == _currentStateID )
+			if(state.StateID == ID )
 			{
+				_currentStateID = ID;
 				// The old state's leave hook runs before it becomes the previous state, then the
 				// new state's enter hook runs. Changing to the current ID still runs both hooks.
 				_currentState.DoBeforeLeaving();

@@ -391,7 +391,11 @@ public class AIController : MonoBehaviour
             return decsion;
         }
 
-        decsion = decisionProbabilities[GetDecisionIndex(_probabilities)].GetDecision();
+        // Without loaded weights there is nothing to pick from, and the decision stays None.
+        if (_probabilities.Count > 0)
+        {
+            decsion = decisionProbabilities[GetDecisionIndex(_probabilities)].GetDecision();
+        }
         return decsion;
     }
 
@@ -415,8 +419,7 @@ public class AIController : MonoBehaviour
             else
                 randomPoint -= probs[i];
         }
-        // Reached only when rounding puts the point at or past the total. An empty list returns
-        // -1.
+        // Reached only when rounding puts the point at or past the total.
         return probs.Count - 1;
     }
 

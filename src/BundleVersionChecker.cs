@@ -29,9 +29,8 @@ public class BundleVersionChecker : SingleTon<BundleVersionChecker>
         {
             if (ServerForceUpdateVer.HasValue)
             {
-                // Convert.ToSingle uses the current culture, so where the decimal separator is a
-                // comma "1.4" is not read as 1.4.
-                float localBundleVersion = Convert.ToSingle(CurrentBundleVersion.version);
+                // The version is written with a point, so it is read the same in every culture.
+                float localBundleVersion = Convert.ToSingle(CurrentBundleVersion.version, System.Globalization.CultureInfo.InvariantCulture);
 
                 // A forced update takes priority. INFO is set only when the local version is at or
                 // above the force version but below the current version.

@@ -169,16 +169,16 @@ public class CameraManager : MonoBehaviour {
         RaycastHit[] hits = Physics.RaycastAll(transform.position,transform.forward,2f);
         if(hits.Length > 0)
         {
+            // The previous holders are restored once, then every hit that carries a
+            // MaterialHolder turns transparent.
+            foreach(MaterialHolder matHolder in _prevMatHolders)
+            {
+                matHolder.SetTransparent(false);
+            }
+
+            _prevMatHolders.Clear();
             for(int i = 0; i < hits.Length; ++i)
             {
-                // Every hit first restores the previous holders, so only the last hit that carries
-                // a MaterialHolder stays transparent.
-                foreach(MaterialHolder matHolder in _prevMatHolders)
-                {
-                    matHolder.SetTransparent(false);
-                }
-
-                _prevMatHolders.Clear();
                 MaterialHolder _motHolder = hits[i].collider.GetComponent<MaterialHolder>();
 
                 if(_motHolder != null)

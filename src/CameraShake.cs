@@ -13,6 +13,7 @@ public class CameraShake : MonoBehaviour
     private Vector3 _baseCameraPos;
     private Quaternion _baseCameraRotation;
     private Quaternion originalRotation;
+    private int _runningShakes;
 
     GameObject _bloodScreen = null;
     // Use this for initialization
@@ -25,12 +26,15 @@ public class CameraShake : MonoBehaviour
 
     /// <summary>
     /// t goes from 0 to 1 over time seconds. At 60 fps, a time of 0.1 lasts about 6 frames. The
-    /// pose captured at the start is restored at the end.
+    /// pose captured by the first of overlapping shakes is restored when the last one ends.
     /// </summary>
     IEnumerator Shake(Transform tr, float shakeIntensity, float time)
     {
-        Vector3 originalPos = tr.position;
-        Quaternion originalRotation = tr.rotation;
+        if (_runningShakes++ == 0)
+        {
+            originalPos = tr.position;
+            originalRotation = tr.rotation;
+        }
         
         float t = 0;
         float rate = 1 / time;
@@ -47,8 +51,11 @@ public class CameraShake : MonoBehaviour
             yield return null;
         }
         
-        transform.position = originalPos;
-        transform.rotation = originalRotation;
+        if (--_runningShakes == 0)
+        {
+            transform.position = originalPos;
+            transform.rotation = originalRotation;
+        }
     }
 
     public void Shake()

@@ -97,15 +97,17 @@ public class CameraStateImpl
         }
 
         /// <summary>
-        /// Shadows are looked up under the model's parent, so a missing "Model" child throws here
-        /// before the null checks run.
+        /// Shadows are looked up under the model's parent; a missing player or "Model" child is
+        /// skipped.
         /// </summary>
         private void EnablePlayers(bool val)
         {
-            GameObject p1PlayerModel = GameManager.Instance.GetPlayerGO(Enums.PlayerType.Player1).transform.FindChildGameObject("Model");
-            GameObject p1BlobShadow = p1PlayerModel.transform.parent.FindChildGameObject("BlobShadow");
-            GameObject p2PlayerModel = GameManager.Instance.GetPlayerGO(Enums.PlayerType.Player2).transform.FindChildGameObject("Model");
-            GameObject p2BlobShadow = p2PlayerModel.transform.parent.FindChildGameObject("BlobShadow");
+            GameObject p1 = GameManager.Instance.GetPlayerGO(Enums.PlayerType.Player1);
+            GameObject p2 = GameManager.Instance.GetPlayerGO(Enums.PlayerType.Player2);
+            GameObject p1PlayerModel = p1 ? p1.transform.FindChildGameObject("Model") : null;
+            GameObject p1BlobShadow = p1PlayerModel ? p1PlayerModel.transform.parent.FindChildGameObject("BlobShadow") : null;
+            GameObject p2PlayerModel = p2 ? p2.transform.FindChildGameObject("Model") : null;
+            GameObject p2BlobShadow = p2PlayerModel ? p2PlayerModel.transform.parent.FindChildGameObject("BlobShadow") : null;
             if (p1PlayerModel)
                 p1PlayerModel.SetActive(val);
             if (p2PlayerModel)
@@ -160,8 +162,9 @@ public class CameraStateImpl
         public override void UpdateState()
         {
             _camMgr.ChangeStateAfter(.95f, Enums.CameraStates.Player2Intro, _animator);
-            // This uses _introCam and _player without null checks, so the intro camera child and
-            // player must exist while this state runs.
+            // Turning the player to the intro camera needs both.
+            if (!_introCam || !_player)
+                return;
             Quaternion rot = Quaternion.LookRotation(_introCam.transform.position - _player.transform.position);
             // Keeping the player's own x and z components leaves mainly the yaw from the look
             // rotation. These are quaternion components, not angles.
@@ -179,7 +182,7 @@ public class CameraStateImpl
 
         public override void DoBeforeLeaving()
         {
-            if (_player)
+            if (_player && _camMgr.player1IntroPosObj)
             {
                 _player.transform.position = _playerBasePos;
                 _player.GetComponent<Player>().AnimController.SetIntroAnimation(false);
@@ -233,6 +236,8 @@ public class CameraStateImpl
         public override void UpdateState()
         {
             _camMgr.ChangeStateAfter(.95f, Enums.CameraStates.Fighting, _animator);
+            if (!_introCam || !_player)
+                return;
             Quaternion rot = Quaternion.LookRotation(_introCam.transform.position - _player.transform.position);
             rot.x = _player.transform.rotation.x;
             rot.z = _player.transform.rotation.z;
@@ -242,7 +247,7 @@ public class CameraStateImpl
 
         public override void DoBeforeLeaving()
         {
-            if (_player)
+            if (_player && _camMgr.player2IntroPosObj)
             {
                 _player.transform.position = _playerBasePos;
                 _player.GetComponent<Player>().AnimController.SetIntroAnimation(false);
@@ -282,9 +287,12 @@ public class CameraStateImpl
                 _camMgr.transform.parent = null;
             InitPlayers();
             // The camera snaps to its pose on entry so the first SmoothDamp starts from the
-            // correct framing.
-            _camMgr.transform.position = GetTargetPos();
-            _camMgr.transform.rotation = GetLookAtRotation();
+            // correct framing; with a player missing, UpdateState waits for both.
+            if (!IsAnyPlayerNull())
+            {
+                _camMgr.transform.position = GetTargetPos();
+                _camMgr.transform.rotation = GetLookAtRotation();
+            }
 
             HUD.Instance.EnableHUDElements(true);
             HUD.Instance.DisablePlayerProps();
@@ -330,12 +338,13 @@ public class CameraStateImpl
 
         private void TrackPlayers()
         {
-            // ResetImmediate snaps the camera once and clears the flag; SmoothDamp then continues
-            // from the snapped pose with the old velocity.
+            // ResetImmediate snaps the camera once and clears the flag; SmoothDamp then starts
+            // again from rest at the snapped pose.
             if (_camMgr.ResetImmediate)
             {
                 _camMgr.transform.position = GetTargetPos();
                 _camMgr.transform.rotation = GetLookAtRotation();
+                _velocity = Vector3.zero;
                 _camMgr.ResetImmediate = false;
             }
             _camMgr.transform.position = Vector3.SmoothDamp(_camMgr.transform.position,

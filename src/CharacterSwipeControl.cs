@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class CharacterSwipeControl : MonoBehaviour
 {
-    List<Vector3> touchPositions = new List<Vector3>();
+    Dictionary<int, Vector3> touchPositions = new Dictionary<int, Vector3>();
     
     private Vector3 fp;
     private Vector3 lp;
@@ -27,13 +27,12 @@ public class CharacterSwipeControl : MonoBehaviour
         {
             if (touch.phase == TouchPhase.Began)//if touch just began, store initial touch position 
             {
-                touchPositions.Add(touch.position);
+                touchPositions[touch.fingerId] = touch.position;
             }
 			if (touch.phase == TouchPhase.Ended)//if touch  was lifted store last touch position
 			{
-				// The start point is always the first stored touch, whichever finger lifted; the
-				// list is cleared on every lift.
-				fp = touchPositions[0];
+				// The start point is where the lifted finger began.
+				fp = touchPositions[touch.fingerId];
 				lp = touch.position;//the swipe is valid if touch made was within screen half
 				
 				
@@ -94,7 +93,7 @@ public class CharacterSwipeControl : MonoBehaviour
 					}
 				}
 
-				touchPositions.Clear();
+				touchPositions.Remove(touch.fingerId);
 			}
         }
     }

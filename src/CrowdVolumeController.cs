@@ -43,6 +43,7 @@ public class CrowdVolumeController : MonoBehaviour {
 
 	public void BoostCrowdVol(float to,float waitTime){
 		if (!_isVolumeChanging) {
+			_isVolumeChanging = true;
 			StartCoroutine(BoostCrowdVolume(to,waitTime));
 		}
 	}
@@ -52,7 +53,6 @@ public class CrowdVolumeController : MonoBehaviour {
 			yield return null;
 			
 		}
-		_isVolumeChanging = true;
 
 		float baseVolume = _audioSource.volume;
 

@@ -35,7 +35,8 @@ public class FinisherReaction : StateMachineBehaviour
             {
                   Debug.Log("PFX spawn point is null");
             }
-            GameObject finisherHit_PFX = Instantiate(Resources.Load("Particles/GroundAttack_02") as GameObject, spawnPoint.transform.position, Quaternion.Euler(-90,0,0)) as GameObject;
+            // Without a Spine the effect spawns at the fighter itself.
+            GameObject finisherHit_PFX = Instantiate(Resources.Load("Particles/GroundAttack_02") as GameObject, (spawnPoint ? spawnPoint.transform : animator.transform).position, Quaternion.Euler(-90,0,0)) as GameObject;
             _finisherPFXSpawned = true;
             						SingleTon<AudioManager>.Instance.Play(SingleTon<LevelAudioHolder>.Instance.GetKickSFX (), Camera.main.transform);
 

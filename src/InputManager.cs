@@ -86,6 +86,8 @@ public class InputManager : MonoBehaviour
                 endPos = Input.touches[0].position;
                 moveDelta = Input.touches[0].deltaPosition;
                 moving = true;
+                // Only time held still counts toward a block.
+                _blockTimer = 0;
             }
             else if (Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled)
             {

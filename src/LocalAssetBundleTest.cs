@@ -18,6 +18,8 @@ public class LocalAssetBundleTest : MonoBehaviour {
 			for (int i = 0; i < myAssetBundleAssetNames.Length; i++) {
 				Debug.Log("ASSET PATH : "+myAssetBundleAssetNames[i]);
 			}
+			// The loaded assets stay; the bundle is let go so it can be loaded again.
+			abcr.assetBundle.Unload(false);
 		}
 	}
 }

@@ -41,10 +41,10 @@ public class LocationManager : SingleTon<LocationManager> {
 				tempScenes.Add( exceptedScenes[0] );
 			else{
 				int index = i;
-				// Only one step back is taken. With count 3 and two candidates, i=2 gives index 1,
-				// so the last scene repeats; larger overshoots still throw.
+				// Past the candidates, the last scene repeats: with count 3 and two candidates, i=2
+				// gives index 1.
 				if (index > exceptedScenes.Count - 1)
-					index--;
+					index = exceptedScenes.Count - 1;
 				tempScenes.Add( exceptedScenes[ index ] );
 			}
 		}

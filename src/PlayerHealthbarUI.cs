@@ -97,16 +97,16 @@ public class PlayerHealthbarUI : MonoBehaviour {
 
     /// <summary>
     /// Toggles a 10% width change, and only when the state actually changes, so repeated calls
-    /// don't stack. Enlarging 200 gives 220, but shrinking 220 gives 198, not 200.
+    /// don't stack. Enlarging 200 gives 220, and shrinking 220 gives 200 again.
     /// </summary>
     public void EnableHealthBooster(float percentage, bool val)
     {
         if(_healthBarModified != val)
         {
-            extraFiller.sizeDelta = new Vector2(extraFiller.sizeDelta.x + extraFiller.sizeDelta.x*0.1f*(val ? 1:-1), extraFiller.sizeDelta.y);
+            extraFiller.sizeDelta = new Vector2(val ? extraFiller.sizeDelta.x*1.1f : extraFiller.sizeDelta.x/1.1f, extraFiller.sizeDelta.y);
             if(_highLightRectTr)
             {
-                _highLightRectTr.sizeDelta = new Vector2(_highLightRectTr.sizeDelta.x + _highLightRectTr.sizeDelta.x*0.1f*(val?1:-1), _highLightRectTr.sizeDelta.y);
+                _highLightRectTr.sizeDelta = new Vector2(val ? _highLightRectTr.sizeDelta.x*1.1f : _highLightRectTr.sizeDelta.x/1.1f, _highLightRectTr.sizeDelta.y);
             }
             _healthBarModified = val;
         }

@@ -151,7 +151,7 @@ public class QTButtonManager : MonoBehaviour
       ++_numOfCorrectInput;
 
       // Success is raised only when all four buttons have been clicked; a single miss fails the
-      // whole sequence at once.
+      // whole sequence at once, and only once.
       if(_numOfCorrectInput == _numOfInputs)
       {
         //call this after all the buttons have been clicked
@@ -164,6 +164,8 @@ public class QTButtonManager : MonoBehaviour
     }
     else
     {
+        // The first miss ends the sequence: the buttons that time out after it are not heard.
+        QTButton.OnClicked -= OnClicked;
         QuickTimeOutput(false);
       Destroy(gameObject, .5f);
     }

@@ -95,9 +95,12 @@ public class SceneDownloader : MonoBehaviour {
 			version = _parsedAssetBundlesData["version"].AsInt;
 		} else {
 			//Scene has been played before....You have the bundle url in locally stored
-			string[] data = SaveManager.GetString(sceneID.ToString() + "Bundle").Split(new char [] {'_'});
-			currentSceneURL = data[0];
-			version = Convert.ToInt16(data[1]);
+			// as URL_VERSION; the version follows the last underscore, and without one there is
+			// no version.
+			string data = SaveManager.GetString(sceneID.ToString() + "Bundle");
+			int versionAt = data.LastIndexOf('_');
+			currentSceneURL = versionAt < 0 ? data : data.Substring(0, versionAt);
+			version = versionAt < 0 ? 0 : Convert.ToInt16(data.Substring(versionAt + 1));
 		}
 		currentSceneURL = currentSceneURL.Replace ("\"", string.Empty);
 		if(LevelSelection.GetInstance().IsLocationBaught(sceneID)) {

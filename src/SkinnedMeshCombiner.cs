@@ -61,11 +61,17 @@ public class SkinnedMeshCombiner : MonoBehaviour
             {
                 textures.Add(s.GetComponent<Renderer>().material.mainTexture as Texture2D);
             }
+            else
+            {
+                // Each mesh takes one rect, so an untextured one packs plain white.
+                textures.Add(Texture2D.whiteTexture);
+            }
 
             CombineInstance ci = new CombineInstance();
             ci.mesh = s.sharedMesh;
             vertCounts[i] = ci.mesh.vertexCount;
-            ci.transform = s.transform.localToWorldMatrix;
+            // Parts are combined in this object's space, the space the bind poses below start from.
+            ci.transform = transform.worldToLocalMatrix * s.transform.localToWorldMatrix;
             combineInstances.Add(ci);
 
 
@@ -76,7 +82,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
         for (int i = 0; i < bones.Count; i++)
         {
             bindPoses.Add(bones[i].worldToLocalMatrix *
-                          transform.worldToLocalMatrix);
+                          transform.localToWorldMatrix);
         }
 
         SkinnedMeshRenderer r = gameObject.AddComponent<SkinnedMeshRenderer>();

@@ -75,7 +75,8 @@ public class TournamentScreen : UIScreen {
 				MainMenu.Instance.HighlightArcadebutton();
 			});
 		}
-		fightButton.GetComponent<Button>().interactable = SingleTon<GameManager>.Instance.HasEnoughCoins(500);
+		// Before the tutorial is done the button stays off whatever the coins.
+		fightButton.GetComponent<Button>().interactable = SaveManager.GetBool("TutorialDone") && SingleTon<GameManager>.Instance.HasEnoughCoins(500);
 	}
 
 	private void EnableFightButton () {

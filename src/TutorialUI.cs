@@ -40,7 +40,8 @@ public class TutorialUI : MonoBehaviour
         if (_bgImage && _bgImage.enabled)
         {
             // Started by name with a two-second duration; each non-empty message starts its own
-            // pop.
+            // pop, and the pop of an earlier message stops.
+            StopCoroutine("PopMessage");
             StartCoroutine("PopMessage", 2f);
         }
     }

@@ -156,6 +156,13 @@ namespace Game.Tests
             Transform progress = GameObject.Find("Dockyard").transform.Find("Progress");
             Assert.False(progress.gameObject.activeSelf);
             Assert.Equal(1f, progress.Find("Filler").GetComponent<Image>().fillAmount);
+
+            // Offline again with a remembered link that has an underscore: the version follows the last one.
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1/");
+            GameHost.Boot(DataPath);
+            PlayerPrefs.SetString("DockyardBundle", "http://studio.example/Akira/ware_house.unity3d_3");
+            shown = OpenArcade(200, arenas: "1_0_1");
+            Assert.Contains("Download started for URL : http://studio.example/Akira/ware_house.unity3d with VERSION : 3", shown);
         }
 
         [Fact]

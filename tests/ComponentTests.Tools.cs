@@ -16,10 +16,13 @@ namespace Game.Tests
         public void SkinnedMeshCombinerMergesPartsIntoOneAtlasedMesh()
         {
             GameObject body = Build.Node("Body", null);
+            body.transform.position = new Vector3(2f, 0f, 0f);
             Transform hips = Build.Node("Hips", body.transform).transform;
             Transform spine = Build.Node("Spine", hips).transform;
             Part("Torso", body, Vector3.zero, new[] { hips, spine }, 1, 64);
             Part("Head", body, new Vector3(0f, 1.5f, 0f), new[] { spine }, 0, 32);
+            // A part without a texture takes a rect of its own too.
+            Part("Belt", body, Vector3.zero, new[] { hips }, 0, 0);
             body.AddComponent<SkinnedMeshCombiner>();
 
             Play("wait 0.1");
@@ -27,9 +30,11 @@ namespace Game.Tests
             SkinnedMeshRenderer merged = body.GetComponent<SkinnedMeshRenderer>();
             Mesh mesh = merged.sharedMesh;
             Assert.Null(GameObject.Find("Torso"));
-            Assert.Equal(new[] { hips, spine, spine }, merged.bones);
-            Assert.Equal(new[] { 1, 1, 1, 2, 2, 2 }, mesh.boneWeights.Select(w => w.boneIndex0));
+            Assert.Equal(new[] { hips, spine, spine, hips }, merged.bones);
+            Assert.Equal(new[] { 1, 1, 1, 2, 2, 2, 3, 3, 3 }, mesh.boneWeights.Select(w => w.boneIndex0));
             Assert.Equal(new Vector3(0f, 1.5f, 0f), mesh.vertices[3]);
+            // Skinned by its bone, the head's first vertex stands where the head was.
+            Assert.Equal(new Vector3(2f, 1.5f, 0f), (spine.localToWorldMatrix * mesh.bindposes[2]).MultiplyPoint3x4(mesh.vertices[3]));
             Texture2D atlas = (Texture2D)merged.sharedMaterial.mainTexture;
             Vector2[] uv = mesh.uv;
             // Each part's 0..1 UVs now span its own texture's pixels in the atlas.
@@ -187,7 +192,7 @@ namespace Game.Tests
             mesh.boneWeights = Enumerable.Repeat(new BoneWeight { boneIndex0 = bone, weight0 = 1f }, 3).ToArray();
             part.sharedMesh = mesh;
             part.bones = bones;
-            part.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(size, size) };
+            part.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = size > 0 ? new Texture2D(size, size) : null };
         }
 
         private static Animator Dummy(string name, Transform parent, RuntimeAnimatorController controller)

@@ -97,6 +97,8 @@ namespace Game.Tests
             Material glass = new Material(Shader.Find("Transparent/Diffuse"));
             MeshRenderer wall = Wall("Wall", new Vector3(0f, 0f, 1f), normal, glass);
             MeshRenderer beam = Wall("Beam", new Vector3(0.8f, 0f, 1f), normal, glass);
+            // Farther along the ray, a crate with nothing to fade leaves the wall faded.
+            Build.Node("Crate", null).AddComponent<BoxCollider>().transform.position = new Vector3(0f, 0f, 1.6f);
 
             Play("wait 0.1");
             Assert.Same(glass, wall.sharedMaterial);
@@ -109,10 +111,17 @@ namespace Game.Tests
             Assert.Same(normal, beam.sharedMaterial);
 
             // What HitRecognizer does on a hit.
-            GlobalHelper.GetOrAddComponent<CameraShake>(Camera.main.transform).Shake(0.05f, 0.05f);
+            CameraShake shake = GlobalHelper.GetOrAddComponent<CameraShake>(Camera.main.transform);
+            shake.Shake(0.05f, 0.05f);
             Assert.NotEqual(Vector3.zero, cam.transform.position);
             Play("wait 0.2");
             Assert.Equal(Vector3.zero, cam.transform.position);
+            // Two hits in quick succession: the camera still comes back.
+            shake.Shake(0.05f, 0.1f);
+            Play("wait 0.05");
+            shake.Shake(0.05f, 0.1f);
+            Play("wait 0.3");
+            Assert.Equal((Vector3.zero, Quaternion.identity), (cam.transform.position, cam.transform.rotation));
         }
 
         [Fact]

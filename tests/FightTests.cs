@@ -126,6 +126,10 @@ namespace Game.Tests
             Assert.True(p1.AnimController.IsInState("HeavyAttack1"));
             Play("wait 1.2\nkey B\nwait 0.03");
             Assert.Equal(PlayerStates.Block, p1.CurrentPlayerState);
+
+            // The keypad's plus speeds the fighters' animations up by a half, and it lasts.
+            Play("key KeypadPlus\nwait 0.5");
+            Assert.Equal(1.5f, p1.GetComponent<Animator>().speed);
         }
 
         [Fact]

@@ -153,7 +153,17 @@ namespace Game.Tests
         public void NewerVersionOffersDownloadOrLater()
         {
             ServeVersions("1", "1.0");
-            StartToMainMenu();
+            // Where the decimal separator is a comma, the game's own "1.4" is still below 2.0.
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                StartToMainMenu();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
             Assert.Contains("would you like to update?", Play("screen"));
             Play("click Download");
             Assert.Contains(VersionInfoUI.androidAppLink, Host.OpenedUrls);

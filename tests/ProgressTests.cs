@@ -116,6 +116,11 @@ namespace Game.Tests
             }
             Assert.Contains("There is no quest data Available...", Log);
             Assert.DoesNotContain("Display Quest Called", Log);
+
+            // With the server up, a quest manager whose quest id was never set has no quest either.
+            QuestManager unset = GameHostProgram.Build.Add<QuestManager>("UnsetQuests", null);
+            Play("wait 1");
+            Assert.False(unset.IsQuestDataAvailable);
         }
 
         [Fact]

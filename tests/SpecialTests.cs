@@ -85,10 +85,22 @@ namespace Game.Tests
             Assert.InRange(Vector3.Distance(Fighter(Player1).transform.position, Fighter(Player2).transform.position), 0f, 1.11f);
             Assert.Contains("health Player2: 170/200", Play("wait 1.5\nscreen"));
 
-            // Unclicked buttons time out: both go back to Idle, nobody is hurt.
-            Play("wait 2\nkey G\nwait 2.5");
-            Assert.Equal((PlayerStates.Idle, PlayerStates.Idle), (Fighter(Player1).CurrentPlayerState, Fighter(Player2).CurrentPlayerState));
-            Assert.Equal(170, Fighter(Player2).Health.Health);
+            // Unclicked buttons time out: the first miss sends both back to Idle, once; nobody is hurt.
+            int misses = 0;
+            QTButtonManager.QTEvent count = success => misses += success ? 0 : 1;
+            QTButtonManager.QuickTimeOutput += count;
+            try
+            {
+                Play("wait 2\nkey G\nwait 2");
+                Assert.Equal((PlayerStates.Idle, PlayerStates.Idle), (Fighter(Player1).CurrentPlayerState, Fighter(Player2).CurrentPlayerState));
+                Assert.Equal(170, Fighter(Player2).Health.Health);
+                Play("wait 0.5");
+            }
+            finally
+            {
+                QTButtonManager.QuickTimeOutput -= count;
+            }
+            Assert.Equal(1, misses);
             Assert.Equal(1, FightManager.Instance.GetCurruntRoundSplMoveCounter());
         }
 
@@ -184,9 +196,12 @@ namespace Game.Tests
             Assert.Contains("health Player2: 50/50", shown);
             Assert.Equal(GameManager.GameState.Paused, GameManager.Instance.gameState);
 
+            // Each message takes no input for the two seconds it pops, even when it follows another.
             Assert.Contains("text TutorialText: Tap anywhere on screen to perform a light attack.", Play("key Escape\nwait 3.5\nscreen"));
+            Assert.True(GameManager.Instance.IsTutorialMessageBeingDisplayed);
+            Play("wait 2");
             string[] lessons = { "tap", "slide", "tap\nwait 0.2\ntap", "slide\nwait 0.1\nslide", "tap\nwait 0.2\ntap\nwait 0.5\ntap", "slide\nwait 0.1\nslide\nwait 0.5\nslide" };
-            shown = string.Concat(lessons.Select(moves => Play(moves + "\nwait 5")));
+            shown = string.Concat(lessons.Select(moves => Play(moves + "\nwait 7")));
             Assert.Equal(6, shown.Split("SUCCESS!").Length - 1);
             shown = Play("screen");
             Assert.Contains("text TutorialText: Now that you have mastered the art of attacks", shown);

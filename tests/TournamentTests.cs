@@ -87,13 +87,16 @@ namespace Game.Tests
         [Fact]
         public void EntryNeedsFirstArcadeFightAndFiveHundredCoins()
         {
-            // Before the first arcade fight: no picking, and the popup leads to the Arcade screen.
-            string shown = OpenTournament(499, false) + Play("tap Monty");
+            // Before the first arcade fight: no picking nor fighting, even with the coins, and the
+            // popup leads to the Arcade screen.
+            string shown = OpenTournament(500, false) + Play("tap Monty");
             Assert.Contains("text Message: Finish one Arcade fight to enter Death Match.", shown);
             Assert.DoesNotContain("Ray hit", shown);
+            Assert.False(FightOn());
             Assert.Contains("screen: Arcade", Play("click OK\nwait 1\nscreen"));
 
             PlayerPrefs.SetInt("TutorialDone", 1);
+            PlayerPrefs.SetInt("TotalCoins", 499);
             Assert.Contains("screen: Tournament", Play("click DeathMatch\nwait 1\nscreen"));
             Assert.False(FightOn());
         }
@@ -140,6 +143,7 @@ namespace Game.Tests
             EnterTournament();
             Scenes[] arenas = GameManager.Instance.tournamentLocations.ToArray();
             Play("wait 5");
+            Players[] opponents = GameManager.Instance.deathMatchFixture.Keys.ToArray();
             string shown = PlayMatch("D");
             Assert.Contains("text ResultText: MATCH WON", shown);
             Assert.Contains("text ForFeitText: Forfeit", shown);
@@ -158,6 +162,7 @@ namespace Game.Tests
             Assert.Equal((Color.red, Color.white), (Arrow(1), Arrow(2)));
 
             PlayMatch("D");
+            Assert.Equal(opponents[1] + "(Clone)", GameManager.Instance.GetPlayerGO(PlayerType.Player2).name);
             Play("click ContinueButton\nwait 6");
             shown = PlayMatch("D");
             Assert.Equal(arenas[2], GameManager.Instance.GetCurrentScene());

@@ -26,8 +26,12 @@ namespace MeldeLia
 			{
 				_instance = this;
 			}
-			// Later copies leave _instance unchanged; the first instance is always the one kept
-			// across scene loads.
+			else if( _instance != this)
+			{
+				// A later copy goes; the first instance is always the one kept across scene loads.
+				Destroy(this);
+				return;
+			}
 			DontDestroyOnLoad(_instance);
 		}
 

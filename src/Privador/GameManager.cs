@@ -170,7 +170,7 @@ namespace Privador
 
         /// <summary>
         /// Pausing twice is ignored so _previousState still holds the pre-pause state. Unpausing
-        /// always restores _previousState, even when the game was never paused.
+        /// restores _previousState only from the paused state.
         /// </summary>
         public void Pause(bool pause)
         {
@@ -178,7 +178,7 @@ namespace Privador
             {
                 SetGameState(GameState.Paused);
             }
-            else if (!pause)
+            else if (!pause && (gameState == GameState.Paused))
             {
                 SetGameState(_previousState);
             }
@@ -205,7 +205,7 @@ namespace Privador
 
         /// <summary>
         /// Moves SceneToLoad one step forward in enum order and falls back to MainMenu when
-        /// SceneToLoad or the next value is NONE.
+        /// SceneToLoad is NONE or the next value is no level (Loading or NONE).
         /// </summary>
         public void LoadNextLevel()
         {
@@ -213,7 +213,7 @@ namespace Privador
             {
                 GameConsts.Enums.Scenes nextScene = GetNextLevel();
 
-                if (nextScene != GameConsts.Enums.Scenes.NONE)
+                if (nextScene < GameConsts.Enums.Scenes.Loading)
                 {
                     SceneToLoad = nextScene;
                 }

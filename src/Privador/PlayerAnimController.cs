@@ -52,7 +52,7 @@ namespace Privador
 			//Get  animator
 			_animator = GetComponent<Animator> ();
 			// Base speed is 0.2, and Update puts it back to this value every frame unless the game
-			// is paused.
+			// is paused; the keypad keys and SetAnimatorSpeed change the base itself.
 			_animator.speed = animatorSpeed;
 		}
 
@@ -65,8 +65,8 @@ namespace Privador
 				return;
 			}
 
-			// The reset to animatorSpeed happens every frame, so speed changes from
-			// SetAnimatorSpeed or the keypad keys only last one frame.
+			// The reset to animatorSpeed happens every frame, so a speed set elsewhere lasts
+			// only while it is also the base.
 			if (_animator.speed != animatorSpeed)
 			{
 				_animator.speed = animatorSpeed;
@@ -82,13 +82,13 @@ namespace Privador
 			{
 				// Minus lowers speed by 0.5 only at 1 or above, so it never drops below 0.5 this
 				// way; for example 1.0 becomes 0.5.
-				_animator.speed = _animator.speed >= 1f ? _animator.speed - 0.5f : _animator.speed;
+				animatorSpeed = _animator.speed = _animator.speed >= 1f ? _animator.speed - 0.5f : _animator.speed;
 			}
 			else if (Input.GetKeyDown(KeyCode.KeypadPlus))
 			{
 				// Plus adds 0.5 up to a ceiling of 5.0; for example 4.5 becomes 5.0, and 5.0 stays
 				// as it is.
-				_animator.speed = _animator.speed <= 4.5f ? 
+				animatorSpeed = _animator.speed = _animator.speed <= 4.5f ? 
 					_animator.speed + 0.5f : 
 				    _animator.speed;
 			}
@@ -397,20 +397,19 @@ namespace Privador
 
 		IEnumerator SetAnimatorSpeedTo(float val, float time)
 		{
-			// rate is never used; t adds raw deltaTime, so the ramp lasts about 1 s whatever time
-			// is passed.
+			// The ramp lasts time seconds, then the new speed becomes the base.
 			float t = 0, rate = 1f / time;
 
 			while (t < 1)
 			{
-				t += Time.deltaTime;
+				t += Time.deltaTime * rate;
 
 				_animator.speed = Mathf.Lerp (_animator.speed, val, t);
 
 				yield return null;
 			}
 
-			_animator.speed = val;
+			animatorSpeed = _animator.speed = val;
 		}
 	}
 }

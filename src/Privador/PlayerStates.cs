@@ -183,7 +183,7 @@ namespace Privador
                     _timer = 0.0f;
                 }
 
-                _player.AnimController.SetBlockVal(newPart, newDir);
+                _player.AnimController.SetBlockVal(_tarGetHitPart, _blockDir);
             }
 
             float GetHitPart()

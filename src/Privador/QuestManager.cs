@@ -53,7 +53,7 @@ namespace Privador
 
 			_questData = _questData["quests"];
 
-			if (currnetQuestID >= _questData.Count || _questData.Count == 0)
+			if (currnetQuestID < 0 || currnetQuestID >= _questData.Count || _questData.Count == 0)
 			{
 				IsQuestDataAvailable = false;
 				return;
@@ -87,7 +87,7 @@ namespace Privador
 
 			_questData = _questData["quests"];
 
-			if (currnetQuestID >= _questData.Count || _questData.Count == 0)
+			if (currnetQuestID < 0 || currnetQuestID >= _questData.Count || _questData.Count == 0)
 			{
 				IsQuestDataAvailable = false;
 				yield break;

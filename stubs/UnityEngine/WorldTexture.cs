@@ -46,6 +46,22 @@ namespace UnityEngine
         {
         }
 
+        static Texture2D s_White;
+
+        // A 4x4 white texture, made once.
+        public static Texture2D whiteTexture
+        {
+            get
+            {
+                if (s_White == null)
+                {
+                    s_White = new Texture2D(4, 4);
+                    s_White.SetPixels(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(Color.white, 16)));
+                }
+                return s_White;
+            }
+        }
+
         public TextureFormat format { get { return _format; } }
 
         Color[] Pixels

@@ -108,8 +108,8 @@ namespace Privador.UI {
             }
 
             // An animated screen not already closing is told to close, and its own Update
-            // deactivates it.
-            if (current.animator != null && !current.animator.GetCurrentAnimatorStateInfo(0).IsName("Close"))
+            // deactivates it; a screen asked to stay is left open.
+            if (disableCurrentScreen && current.animator != null && !current.animator.GetCurrentAnimatorStateInfo(0).IsName("Close"))
             {
                 current.IsOpen = false;
             }
@@ -181,10 +181,11 @@ namespace Privador.UI {
             }
             else
             {
-                if (_previousScreens.Contains(comingScreen))
+                if (_previousScreens.IndexOf(comingScreen) > 0)
                 {
                     // Goes to the entry before the current one: with history MainMenu, Options,
-                    // Store and Store shown, it opens Options and Store is removed.
+                    // Store and Store shown, it opens Options and Store is removed. The first
+                    // entry, like a screen not in history, goes to the last one.
                     prevScreen_index = _previousScreens.IndexOf(comingScreen) - 1;
                 }
                 else
