@@ -184,10 +184,7 @@ public class CameraManager : MonoBehaviour {
                 if(_motHolder != null)
                 {
                     _prevMatHolders.Add(_motHolder);
-                    foreach(MaterialHolder matHolder in _prevMatHolders)
-                    {
-                        matHolder.SetTransparent(true);
-                    }
+                    _motHolder.SetTransparent(true);
 
                 }
             }

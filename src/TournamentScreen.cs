@@ -69,14 +69,15 @@ public class TournamentScreen : UIScreen {
 			renderer.sharedMaterial.shader = _playerShader;
 		}
 		SetShader(0, _playerShader, _player1Models);
+		// The coins decide first, so before the tutorial is done the button stays off whatever
+		// the coins.
+		fightButton.GetComponent<Button>().interactable = SingleTon<GameManager>.Instance.HasEnoughCoins(500);
 		if(!SaveManager.GetBool("TutorialDone")) {
 			fightButton.GetComponent<Button>().interactable = false;
 			UIPopUpManager.Instance.ShowPopup("Finish one Arcade fight to enter Death Match.",delegate() {
 				MainMenu.Instance.HighlightArcadebutton();
 			});
 		}
-		// Before the tutorial is done the button stays off whatever the coins.
-		fightButton.GetComponent<Button>().interactable = SaveManager.GetBool("TutorialDone") && SingleTon<GameManager>.Instance.HasEnoughCoins(500);
 	}
 
 	private void EnableFightButton () {
