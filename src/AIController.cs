@@ -440,7 +440,7 @@ public class AIController : MonoBehaviour
     {
         // This clears the last reported action so it cannot immediately satisfy a new DoAttack
         // waiting for the same action.
-        _actionPerformed = _actionToPerfom = 0;
+        _actionPerformed = _actionToPerfom = Enums.CombatActions.Nothing;
     }
 }
 

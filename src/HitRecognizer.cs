@@ -56,8 +56,8 @@ public class HitRecognizer : MonoBehaviour {
 			//reduced damage on block
 			_player.Health.DoDamage((int)(damage * 0.25f));
 			if(_player.playerType == PlayerType.Player1){
-				int multiple = SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DoubleXP) ? 2 : 1;
-				SingleTon<PlayerXPSystem>.Instance.AddHealthXP(20 * multiple);
+				int multiple = SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DoubleXP) ? GameConsts.Consts.xpMultiplier : 1;
+				SingleTon<PlayerXPSystem>.Instance.AddHealthXP(GameConsts.Consts.healthXP * multiple);
 
 				// Handle the tutorial instructions
 				if(SingleTon<GameManager>.Instance.IsTutorialActive)

@@ -113,9 +113,9 @@ public class PlayerAttackTrigger : MonoBehaviour
 
             if (_player.playerType == PlayerType.Player1)
             {
-                var multiplier = SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DoubleXP) ? 2 : 1;
+                var multiplier = SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DoubleXP) ? GameConsts.Consts.xpMultiplier : 1;
                 // Only Player1 earns XP: 10 per hit, or 20 with DoubleXP.
-                SingleTon<PlayerXPSystem>.Instance.AddAttackXP(10 * multiplier);
+                SingleTon<PlayerXPSystem>.Instance.AddAttackXP(GameConsts.Consts.attackXP * multiplier);
             }
 
 			//set flag to disable other trigger calls

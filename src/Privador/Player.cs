@@ -295,7 +295,7 @@ namespace Privador
 			_playerStateMachine.AddState(_finisherMoveReceivingState);
 
 			//Set initial state.
-			_playerStateMachine.ChangeState (2u);
+			_playerStateMachine.ChangeState ((uint)GameConsts.Enums.PlayerStates.Idle);
 		}
 
 		/// <summary>

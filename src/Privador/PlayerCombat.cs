@@ -530,7 +530,7 @@ namespace Privador
 
                     #region POWERUP_DAMAGECHANGE
                     float powerUpDamage = SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DamageBooster) &&
-                                          _player.playerType == PlayerType.Player1 ? (damage * 0.25f) : 0.0f;
+                                          _player.playerType == PlayerType.Player1 ? (damage * GameConsts.Consts.damageBoostPercent) : 0.0f;
                     #endregion
 
                     return damage + (int)powerUpDamage;

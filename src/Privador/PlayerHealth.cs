@@ -111,10 +111,10 @@ namespace Privador {
         /// </summary>
         public void EnableHealthBooster(int multiplier)
         {
-            int healthToAdd = (int)(_baseMaxHealth * 0.25f * multiplier);
+            int healthToAdd = (int)(_baseMaxHealth * GameConsts.Consts.healthBoostPercent * multiplier);
             Health += healthToAdd;
             maxHealth += healthToAdd;
-            HUD.Instance.EnableHealthBoosterPowerUp(.25f, multiplier == 1);
+            HUD.Instance.EnableHealthBoosterPowerUp(GameConsts.Consts.healthBoostPercent, multiplier == 1);
             HUD.Instance.UpdatePlayerHealthBar(maxHealth - Health, maxHealth,_player.playerType);
         }
 

@@ -288,8 +288,8 @@ namespace Privador
                 // Only Player1 earns XP: 50 per special move, doubled with DoubleXP.
                 if(_player.playerType == PlayerType.Player1)
                 {
-                    int xpMultiplier = (SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DoubleXP)) ? 2 : 1;
-                    SingleTon<PlayerXPSystem>.Instance.AddSpecialXP(50 * xpMultiplier);
+                    int xpMultiplier = (SingleTon<GameManager>.Instance.IsPowerUpEnabled(PowerupFlags.DoubleXP)) ? GameConsts.Consts.xpMultiplier : 1;
+                    SingleTon<PlayerXPSystem>.Instance.AddSpecialXP(GameConsts.Consts.specialXP * xpMultiplier);
                 }
             }
             public override void ProcessInput(PlayerInputData data)
