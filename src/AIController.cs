@@ -260,9 +260,7 @@ public class AIController : MonoBehaviour
     /// </summary>
     private IEnumerator DoSpecialMove()
     {
-        Player target = null;
-
-        target = _playerToControl.Combat.target.GetComponent<Player>();
+        Player target = _playerToControl.Combat.target.GetComponent<Player>();
         _playerToControl.ChangeState(Enums.PlayerStates.SpecialMove);
         target.ChangeState(Enums.PlayerStates.SpecialMoveReceive);
 
@@ -347,7 +345,6 @@ public class AIController : MonoBehaviour
 
     private JSONNode GetCurrentPlayersRec()
     {
-        JSONNode searchedNode = null;
         // The record is chosen by player2, the fighter this AI drives. Data entries 0–4 must
         // follow this fighter order, and any other fighter gets null, so no weights are loaded.
         GameConsts.Enums.Players player = SingleTon<GameManager>.Instance.player2;
@@ -368,7 +365,7 @@ public class AIController : MonoBehaviour
             case GameConsts.Enums.Players.Ghodpade:
                 return _parsedData[4];
         }
-        return searchedNode;
+        return null;
     }
 
 

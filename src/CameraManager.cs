@@ -64,7 +64,7 @@ public class CameraManager : MonoBehaviour {
         _camStateMachine.Update();
         // The enum is read from the machine's state ID, so CameraStates values must match the IDs
         // the states register.
-        currentCamState = (GameConsts.Enums.CameraStates)(int)(_camStateMachine.CurrentState.StateID);
+        currentCamState = (GameConsts.Enums.CameraStates)_camStateMachine.CurrentState.StateID;
 
         if (Input.GetMouseButtonDown(0))
         {

@@ -358,8 +358,7 @@ public class CameraStateImpl
             // The camera aims at the midpoint between the fighters, raised by player 1's up
             // vector, for example one unit above the midpoint on flat ground.
             Vector3 lookAt = ((_player2.position - _player1.position) / 2 + _player1.position) + _player1.up ;
-            Quaternion rotation = Quaternion.LookRotation(lookAt - _camMgr.transform.position);
-            return rotation;
+            return Quaternion.LookRotation(lookAt - _camMgr.transform.position);
         }
 
         private Vector3 GetTargetPos()

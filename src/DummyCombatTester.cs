@@ -74,12 +74,10 @@ public class DummyCombatTester : MonoBehaviour {
 	}
 	
 	bool IsPlayingAttackAnimation(){
-		bool isPlaying = _animator.GetCurrentAnimatorStateInfo(0).IsTag("Attack");
-		return isPlaying;
+		return _animator.GetCurrentAnimatorStateInfo(0).IsTag("Attack");
 	}
 
 	float GetAnimatorNormalizedTime(){
-		float normalizedTime = _animator.GetCurrentAnimatorStateInfo (0).normalizedTime;
-		return normalizedTime;
+		return _animator.GetCurrentAnimatorStateInfo (0).normalizedTime;
 	}
 }

@@ -391,7 +391,7 @@ public class FightManager : SingleTon<FightManager>
         }
         else
         {
-            _noOfRoundsToWin = (int) ((float) totalNoOfRounds / 2f + 0.5f);
+            _noOfRoundsToWin = (int) (totalNoOfRounds / 2f + 0.5f);
         }
     }
 

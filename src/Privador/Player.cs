@@ -182,7 +182,7 @@ namespace Privador
 			_playerStateMachine.Update ();
 			//For Debugging purpose - Display current state of player.
 			//* Primay state of state machine - `StateMachine.Current.state
-			playerState = (GameConsts.Enums.PlayerStates)(int) _playerStateMachine.CurrentState.StateID;
+			playerState = (GameConsts.Enums.PlayerStates)_playerStateMachine.CurrentState.StateID;
 		}
 		
 		/// <summary>
@@ -255,9 +255,9 @@ namespace Privador
 	        // Any type other than Player1 reads player2's save data, so this must only be called
 	        // for Player1 or Player2.
 	        Players p = playerType == PlayerType.Player1 ? SingleTon<GameManager>.Instance.player1 : SingleTon<GameManager>.Instance.player2;
-	        _healthAbilityLvl = Convert.ToInt32(SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityLevel(p, PlayerAbilities.Health));
-	        _attackAbilityLvl = Convert.ToInt32(SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityLevel(p, PlayerAbilities.Attack));
-	        _specialAbilityLvl = Convert.ToInt32(SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityLevel(p, PlayerAbilities.Special));
+	        _healthAbilityLvl = SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityLevel(p, PlayerAbilities.Health);
+	        _attackAbilityLvl = SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityLevel(p, PlayerAbilities.Attack);
+	        _specialAbilityLvl = SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityLevel(p, PlayerAbilities.Special);
 		}
 
 		/// <summary>
@@ -338,7 +338,7 @@ namespace Privador
 			get
 			{
 				// Assumes each state's StateID lines up with the PlayerStates enum values.
-				return (GameConsts.Enums.PlayerStates)(int) _playerStateMachine.CurrentState.StateID;
+				return (GameConsts.Enums.PlayerStates)_playerStateMachine.CurrentState.StateID;
 			}
 		}
 	}

@@ -251,16 +251,14 @@ namespace Privador
 		{
 	        if (_animator)
 	        {
-	            int id = (int)finisherID;
-	            _animator.SetInteger("FinisherID", id);
+	            _animator.SetInteger("FinisherID", (int)finisherID);
 	        }
 		}
 		public void SetSpecialMoveID(SpecialAttackID specialID)
 		{
 	        if (_animator)
 	        {
-	            int id = (int)specialID;
-	            _animator.SetInteger("SpecialMoveId", id);
+	            _animator.SetInteger("SpecialMoveId", (int)specialID);
 	        }
 		}
 

@@ -461,8 +461,7 @@ namespace Privador
 
         public float GetDistanceToTarget(Transform target)
         {
-            float dist = Vector3.Distance(transform.position, target.position);
-            return dist;
+            return Vector3.Distance(transform.position, target.position);
         }
 
         /// <summary>

@@ -145,9 +145,7 @@ namespace Privador {
         /// </summary>
         public int GetCurrentHealthPercentage()
         {
-            int percentage = 0;
-            percentage = (int)((Health * 1.0f) / (maxHealth * 1.0f) * 100.0f);
-            return percentage;
+            return (int)((Health * 1.0f) / (maxHealth * 1.0f) * 100.0f);
         }
     }
 }
