@@ -179,12 +179,12 @@ public class CameraManager : MonoBehaviour {
             _prevMatHolders.Clear();
             for(int i = 0; i < hits.Length; ++i)
             {
-                MaterialHolder _motHolder = hits[i].collider.GetComponent<MaterialHolder>();
+                MaterialHolder matHolder = hits[i].collider.GetComponent<MaterialHolder>();
 
-                if(_motHolder != null)
+                if(matHolder != null)
                 {
-                    _prevMatHolders.Add(_motHolder);
-                    _motHolder.SetTransparent(true);
+                    _prevMatHolders.Add(matHolder);
+                    matHolder.SetTransparent(true);
 
                 }
             }

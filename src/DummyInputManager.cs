@@ -29,34 +29,34 @@ public class DummyInputManager : MonoBehaviour {
 			return;
 		}
 
-		bool canGetInput = false;
+		bool isCinematicPlaying = false;
 		Player player2 = SingleTon<GameManager>.Instance.GetPlayer (PlayerType.Player2);
 		Player player1 = SingleTon<GameManager>.Instance.GetPlayer (PlayerType.Player1);
 
 		if (player2.CurrentPlayerState == PlayerStates.SpecialMoveWait ||
 		   player2.CurrentPlayerState == PlayerStates.FinisherMove ||
 		   player2.CurrentPlayerState == PlayerStates.FinisherMoveReceive) {
-			canGetInput = true;
+			isCinematicPlaying = true;
 		}
 
 		if (player1.CurrentPlayerState == PlayerStates.SpecialMoveWait ||
 		   player1.CurrentPlayerState == PlayerStates.FinisherMove ||
 		   player1.CurrentPlayerState == PlayerStates.FinisherMoveReceive) {
-			canGetInput = true;
+			isCinematicPlaying = true;
 		}
 
 		if (player2.CurrentPlayerState == PlayerStates.SpecialMove ||
 			player2.CurrentPlayerState == PlayerStates.SpecialMoveReceive) {
-			canGetInput = true;
+			isCinematicPlaying = true;
 		}
 		
 		if (player1.CurrentPlayerState == PlayerStates.SpecialMove ||
 		    player1.CurrentPlayerState == PlayerStates.SpecialMoveReceive) {
-			canGetInput = true;
+			isCinematicPlaying = true;
 		}
 		
 		// Returns if any Cinematic Clip is Playing
-		if (canGetInput) {
+		if (isCinematicPlaying) {
 			return;
 		}
 		

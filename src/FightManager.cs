@@ -469,7 +469,7 @@ public class FightManager : SingleTon<FightManager>
     {
         int player1_won_rounds = 0;
         int player2_won_rounds = 0;
-        int total_rounds_won = 0;
+        int total_rounds_finished = 0;
 
         foreach (Round round in rounds)
         {
@@ -489,18 +489,18 @@ public class FightManager : SingleTon<FightManager>
 
             if (round.IsFinished())
             {
-                total_rounds_won++;
+                total_rounds_finished++;
             }
         }
 
         // check if the round is draw
-        if (player1_won_rounds == player2_won_rounds && total_rounds_won == totalNoOfRounds)
+        if (player1_won_rounds == player2_won_rounds && total_rounds_finished == totalNoOfRounds)
         {
             return Winner.Draw;
         }
-        if (player1_won_rounds >= _noOfRoundsToWin && player1_won_rounds > player2_won_rounds && total_rounds_won >= player1_won_rounds)
+        if (player1_won_rounds >= _noOfRoundsToWin && player1_won_rounds > player2_won_rounds && total_rounds_finished >= player1_won_rounds)
             return Winner.Player1;
-        else if (player2_won_rounds >= _noOfRoundsToWin && player2_won_rounds > player1_won_rounds && total_rounds_won >= player2_won_rounds)
+        else if (player2_won_rounds >= _noOfRoundsToWin && player2_won_rounds > player1_won_rounds && total_rounds_finished >= player2_won_rounds)
             return Winner.Player2;
         else
             return Winner.NONE;
@@ -516,7 +516,7 @@ public class FightManager : SingleTon<FightManager>
         {
             case Privador.GameConsts.Enums.SwipeStates.NONE:
                 player2.AnimController.SetDeathAnim();
-                StartCoroutine(Player1Won(1.5f));
+                StartCoroutine(ShowRoundWinner(1.5f));
                 _swipeId = 0;
                 break;
             case Privador.GameConsts.Enums.SwipeStates.Swipe_Down:
@@ -554,12 +554,12 @@ public class FightManager : SingleTon<FightManager>
     // -------------End
     private void PlayerWonMsg(float delay)
     {
-        StartCoroutine(Player1Won(delay + 0.5f));
+        StartCoroutine(ShowRoundWinner(delay + 0.5f));
     }
     /// <summary>
     /// Ends the current round with its stored winID after the delay; _currentRound must be set.
     /// </summary>
-    public IEnumerator Player1Won(float delay)
+    public IEnumerator ShowRoundWinner(float delay)
     {
         yield return new WaitForSeconds(delay);
         SingleTon<LevelManager>.Instance.ShowRoundWinner(_currentRound.winID, false);

@@ -389,12 +389,12 @@ public class HUD : UIScreen {
     /// <summary>
     /// Uses the first text whose Animator is not open. If all are open, the text is dropped.
     /// </summary>
-    public void ShowComboText(string Text, float duration) {
+    public void ShowComboText(string text, float duration) {
         for (int i = 0; i < ComboText.Length; i++)
         {
             if (!ComboText[i].GetComponent<Animator>().GetBool("IsOpen"))
             {
-                StartCoroutine(ShowComboText(Text, ComboText[i], duration));
+                StartCoroutine(ShowComboText(text, ComboText[i], duration));
                 break;
             }
         }

@@ -82,13 +82,13 @@ public class HitRecognizer : MonoBehaviour {
     private void SpawnPunchParticle()
     {
 
-		int defaultParticle = 1;
+		int particleType = 1;
 		
 		if (_player.CurrentPlayerState == PlayerStates.Block) {
-			defaultParticle = 2;
+			particleType = 2;
 		}
 
-        switch(defaultParticle)
+        switch(particleType)
         {
             case 1:
                 {

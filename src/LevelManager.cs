@@ -185,21 +185,21 @@ public class LevelManager : SingleTon<LevelManager> {
 	IEnumerator ShowRoundWin( int id, bool isTimeUp = false ){
 		CanContinuePlay = false;
 		yield return StartCoroutine( Gratification.Instance.LevelUpText( isTimeUp ? "TIME UP!" : "ROUND FINISHED!", 1.0f ) );
-		string name = string.Empty;
+		string resultText = string.Empty;
 		// 1 = player won, 2 = player lost, 3 = draw; any other value shows empty text.
 		switch (id){
 		case 1:
-			name = "YOU WON"; 
+			resultText = "YOU WON"; 
 			break;
 		case 2:
-			name = "YOU LOST"; 
+			resultText = "YOU LOST"; 
 			break;
 		case 3:
-			name = "DRAW!"; 
+			resultText = "DRAW!"; 
 			break;	
 		}
 
-		yield return StartCoroutine( Gratification.Instance.LevelUpText( name, 1.0f ) );
+		yield return StartCoroutine( Gratification.Instance.LevelUpText( resultText, 1.0f ) );
 
 		var winner = SingleTon<FightManager>.Instance.GetFightWinner();
 

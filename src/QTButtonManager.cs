@@ -5,7 +5,7 @@ using Privador;
 
 public class QTButtonManager : MonoBehaviour
 {
-  private int _combatProgressor;
+  private int _spawnState;
 
   private int _numOfCorrectInput;
   private float _stateTimer;
@@ -46,12 +46,12 @@ public class QTButtonManager : MonoBehaviour
 
     // State 0 resets the timer, state 1 spawns one button every 0.35 seconds until four exist, and
     // state 2 then waits.
-    switch (_combatProgressor)
+    switch (_spawnState)
     {
       case 0:
         {
           _stateTimer = 0;
-          ++_combatProgressor;
+          ++_spawnState;
         }
         break;
       case 1:
@@ -67,12 +67,12 @@ public class QTButtonManager : MonoBehaviour
 
             if (_numOfButtonsSpawned == _numOfInputs)
             {
-              ++_combatProgressor;
+              ++_spawnState;
             }
             else
             {
               // Returning to state 0 restarts the timer after each spawn before the next one.
-              _combatProgressor = 0;
+              _spawnState = 0;
             }
           }
         }

@@ -19,8 +19,8 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
         //# of total submeshes
         int subs = 0;
-        foreach (SkinnedMeshRenderer smr2 in smr)
-            subs += smr2.sharedMesh.subMeshCount;
+        foreach (SkinnedMeshRenderer part in smr)
+            subs += part.sharedMesh.subMeshCount;
 
         //hold the vertex count of each combined mesh
         int[] vertCounts = new int[subs];
@@ -95,18 +95,18 @@ public class SkinnedMeshCombiner : MonoBehaviour
         // Returns one rect per texture, in list order, in 0..1 atlas space, with no padding.
         Rect[] packingResult  = skinnedMeshAtlas.PackTextures(textures.ToArray(), 0);
 
-        Vector2[] atlasUVs = r.sharedMesh.uv;
-        Vector2[] gatheredUvs = new Vector2[atlasUVs.Length];
+        Vector2[] sourceUVs = r.sharedMesh.uv;
+        Vector2[] atlasUVs = new Vector2[sourceUVs.Length];
         int j = 0;
         int vertOffset = 0;
         // Combined vertices follow the order of combineInstances, so j moves to the next rect
         // after vertCounts[j] vertices. With counts 100 and 50, vertices 0-99 use rect 0 and
         // vertices 100-149 use rect 1.
-        for (int i = 0; i < gatheredUvs.Length; ++i)
+        for (int i = 0; i < atlasUVs.Length; ++i)
         {
             // Mathf.Lerp clamps its t, so source UVs outside 0..1 land on the rect's edge.
-            gatheredUvs[i].x = Mathf.Lerp(packingResult[j].xMin, packingResult[j].xMax, atlasUVs[i].x);
-            gatheredUvs[i].y = Mathf.Lerp(packingResult[j].yMin, packingResult[j].yMax, atlasUVs[i].y);
+            atlasUVs[i].x = Mathf.Lerp(packingResult[j].xMin, packingResult[j].xMax, sourceUVs[i].x);
+            atlasUVs[i].y = Mathf.Lerp(packingResult[j].yMin, packingResult[j].yMax, sourceUVs[i].y);
             if (i + 1 >= vertCounts[j] + vertOffset)
             {
                 vertOffset += vertCounts[j];
@@ -117,7 +117,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
         Material newMaterial = new Material(Shader.Find("Diffuse"));
         newMaterial.mainTexture = skinnedMeshAtlas;
 
-        r.sharedMesh.uv = gatheredUvs;
+        r.sharedMesh.uv = atlasUVs;
         r.sharedMaterial = newMaterial;
         r.bones = bones.ToArray();
         r.sharedMesh.boneWeights = weights.ToArray();

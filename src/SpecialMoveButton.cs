@@ -40,15 +40,15 @@ public class SpecialMoveButton : MonoBehaviour {
 	/// Sets the required damage.
 	/// </summary>
 	private void SetRequiredDamage() {
-		float tempDamage = 0;
+		float maxHealth = 0;
 		if (playerType == Enums.PlayerType.Player1) {
-			tempDamage = SingleTon<GameManager>.Instance.GetPlayer(Enums.PlayerType.Player1).Health.maxHealth;
+			maxHealth = SingleTon<GameManager>.Instance.GetPlayer(Enums.PlayerType.Player1).Health.maxHealth;
 		} else if (playerType == Enums.PlayerType.Player2) {
-			tempDamage = SingleTon<GameManager>.Instance.GetPlayer(Enums.PlayerType.Player2).Health.maxHealth;
+			maxHealth = SingleTon<GameManager>.Instance.GetPlayer(Enums.PlayerType.Player2).Health.maxHealth;
 		} else {
-			tempDamage = 1000;
+			maxHealth = 1000;
 		}
-		_requiredDamage = tempDamage * (SingleTon<GameManager>.Instance.IsFirstFight ? 0.5f : percentageOfHPrequired);
+		_requiredDamage = maxHealth * (SingleTon<GameManager>.Instance.IsFirstFight ? 0.5f : percentageOfHPrequired);
 	}
 
 	/// <summary>

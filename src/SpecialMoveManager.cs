@@ -4,7 +4,7 @@ using static Privador.GameConsts;
 
 public class SpecialMoveManager : SingleTon<SpecialMoveManager> {
   /// <summary>
-  /// Each value is a damage factor per special move; 1.0 leaves the damage unchanged.
+  /// Each value is the distance the receiving fighter is snapped to for that special move.
   /// </summary>
   private Dictionary<Enums.SpecialAttackID, float> _specialMoves = new Dictionary<Enums.SpecialAttackID, float>();
 

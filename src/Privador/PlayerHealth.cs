@@ -134,10 +134,10 @@ namespace Privador {
         /// <summary>
         /// Takes a fraction, not a percent. 0.25 leaves a quarter, truncated.
         /// </summary>
-        public void ReduceTotalHealthBy(float percentage)
+        public void ReduceTotalHealthBy(float fraction)
         {
-            maxHealth = (int)(maxHealth * percentage);
-            Health = (int)(Health * percentage);
+            maxHealth = (int)(maxHealth * fraction);
+            Health = (int)(Health * fraction);
         }
 
         /// <summary>

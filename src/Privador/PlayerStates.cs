@@ -152,7 +152,7 @@ namespace Privador
             PlayerCombat _targetPlayerCombat;
 
             float _blockDir = 0.0f;
-            float _tarGetHitPart = 0.0f;
+            float _targetHitPart = 0.0f;
             float _timer = 0.0f;
 
             public Block(Player player)
@@ -175,15 +175,15 @@ namespace Privador
                 // -10 (no direction) and -1 (no area) are sentinels, so losing an attack keeps the
                 // last block pose instead of retriggering.
                 if ((newDir != -10.0f && newDir != _blockDir) ||
-                   (newPart != -1.0f && newPart != _tarGetHitPart))
+                   (newPart != -1.0f && newPart != _targetHitPart))
                 {
                     _player.AnimController.SetBlockTrigger();
                     _blockDir = newDir;
-                    _tarGetHitPart = newPart;
+                    _targetHitPart = newPart;
                     _timer = 0.0f;
                 }
 
-                _player.AnimController.SetBlockVal(_tarGetHitPart, _blockDir);
+                _player.AnimController.SetBlockVal(_targetHitPart, _blockDir);
             }
 
             float GetHitPart()
@@ -230,7 +230,7 @@ namespace Privador
                 if (_timer > 1.0f)
                 {
                     _blockDir = -1.0f;
-                    _tarGetHitPart = -10.0f;
+                    _targetHitPart = -10.0f;
                     _timer = 0.0f;
                 }
             }
