@@ -77,7 +77,7 @@ public class GameOverScreen : UIScreen {
                 resultText.GetComponent<Text>().text = "YOU WON";
                 changeResultTextColour(0f, 0.8862745f, 0.043137256f);
                 SingleTon<AchievementTracker>.Instance.TrackAchievement("Maiden", false);
-                SingleTon<GameManager>.Instance.AddCoins(100);
+                SingleTon<GameManager>.Instance.AddCoins(Consts.arcadeWinReward);
                 arcadePlayed = SaveManager.GetInt("ArcadePlayed");
                 arcadePlayed++;
                 SaveManager.SetInt("ArcadePlayed", arcadePlayed);
@@ -112,8 +112,8 @@ public class GameOverScreen : UIScreen {
                 forfeit.SetActive(false);
                 resultText.GetComponent<Text>().text = "MATCH WON!";
                 changeResultTextColour(0f, 0.8862745f, 0.043137256f);
-                SingleTon<GameManager>.Instance.AddCoins(250);
-                SingleTon<GameManager>.Instance.AddCoins(750);
+                SingleTon<GameManager>.Instance.AddCoins(Consts.tournamentMatchWinRewatd);
+                SingleTon<GameManager>.Instance.AddCoins(Consts.tournamentWinReward);
                 break;
 
             case GameConsts.Enums.GameOverState.TournamentLost:
@@ -139,7 +139,7 @@ public class GameOverScreen : UIScreen {
                 resultText.GetComponent<Text>().text = "MATCH WON";
                 changeResultTextColour(0f, 0.8862745f, 0.043137256f);
                 SingleTon<AchievementTracker>.Instance.TrackAchievement("Maiden", false);
-                SingleTon<GameManager>.Instance.AddCoins(250);
+                SingleTon<GameManager>.Instance.AddCoins(Consts.tournamentMatchWinRewatd);
                 deathMathchesPlayed = SaveManager.GetInt("TournamentPlayed");
                 deathMathchesPlayed++;
                 SaveManager.SetInt("TournamentPlayed", deathMathchesPlayed);

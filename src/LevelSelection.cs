@@ -238,7 +238,7 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
         SingleTon<GameManager>.Instance.AddCoins(-yesEventlocationValue);
 
         locationImages[yesEventLevelIndex].GetComponent<Image> ().sprite = enabledSprites[yesEventLevelIndex];
-		locationImages [yesEventLevelIndex].GetComponent<Image> ().color = new Color (1, 1, 1, 1);
+		locationImages [yesEventLevelIndex].GetComponent<Image> ().color = Color.white;
 		ShowFightButtonLvlSel ();
 		scenes[yesEventLevelIndex].StartDownload();
         CheckAchievements();
@@ -316,13 +316,13 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 		if (IsLocationBaught (Enums.Scenes.Dockyard) && loc2Lock.activeSelf) {
 			loc2Lock.SetActive (false);
 			locationImages [1].GetComponent<Image> ().sprite = enabledSprites [1];
-			locationImages [1].GetComponent<Image> ().color = new Color (1, 1, 1, 1);
+			locationImages [1].GetComponent<Image> ().color = Color.white;
 		}
 
 		if (IsLocationBaught (Enums.Scenes.BoxingRing) && loc3Lock.activeSelf) {
 			loc3Lock.SetActive (false);
 			locationImages [2].GetComponent<Image> ().sprite = enabledSprites [2];
-			locationImages [2].GetComponent<Image> ().color = new Color (1, 1, 1, 1);
+			locationImages [2].GetComponent<Image> ().color = Color.white;
 		}
 	}
 
