@@ -401,12 +401,12 @@ public class ArcadeScreen : UIScreen
         {
             // Wraps around: stepping left from index 0 goes to the last index, e.g. 0 becomes 3
             // with four names.
-            player2 = player2 == 0 ? listOfPlayers.Length - 1 : player2 -= 1;
+            player2 = player2 == 0 ? listOfPlayers.Length - 1 : player2 - 1;
         }
         else
         {
              // Wraps around: stepping right from the last index goes back to 0.
-             player2 = player2 < listOfPlayers.Length - 1 ? player2 += 1 : 0;
+             player2 = player2 < listOfPlayers.Length - 1 ? player2 + 1 : 0;
         }
 
         // Each step turns the second model group by 90 degrees against the swipe direction, so the
@@ -582,14 +582,12 @@ public class ArcadeScreen : UIScreen
 
     public void LoadPlayer1(int player1)
     {
-        Players p1 = firstPlayerChars[player1].playerName;
-        SingleTon<GameManager>.Instance.player1 = p1;
+        SingleTon<GameManager>.Instance.player1 = firstPlayerChars[player1].playerName;
     }
 
     public void LoadPlayer2(int player2)
     {
-        Players p2 = secondPlayerChars[player2].playerName;
-        SingleTon<GameManager>.Instance.player2 = p2;
+        SingleTon<GameManager>.Instance.player2 = secondPlayerChars[player2].playerName;
     }
 
     public void CharacterUnlocked(Players PlayerName)
@@ -709,7 +707,7 @@ public class ArcadeScreen : UIScreen
             string[] abilityVals = SingleTon<PlayerXPSaveSystem>.Instance.GetAbilityVals(tempPlayerName, (PlayerAbilities)(i + 1));
 
             StartCoroutine(LerpStatsBar(obj,abilityVals[0]));
-            obj.transform.FindChild("Text").GetComponent<Text>().text = abilityVals[0].ToString();
+            obj.transform.FindChild("Text").GetComponent<Text>().text = abilityVals[0];
         }
     }
 

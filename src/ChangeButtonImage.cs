@@ -20,10 +20,9 @@ public class ChangeButtonImage : MonoBehaviour ,IPointerDownHandler, IPointerUpH
         changeImageColour(buttonObj, 255, 255, 255);
     }
     void  changeImageColour(GameObject objName, float r, float g, float b) {
-        Color col = transform.FindChild("Image").GetComponent<Image>().color;
         // Channels are given on a 0-255 scale and divided by 255, so 255,255,255 becomes white;
         // alpha is reset to 1.
-        col = new Color(r / 255.0f, g / 255.0f, b / 255.0f);
+        Color col = new Color(r / 255.0f, g / 255.0f, b / 255.0f);
         transform.FindChild("Image").GetComponent<Image>().color = col;
     }
 

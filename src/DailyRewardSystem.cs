@@ -92,12 +92,12 @@ public class DailyRewardSystem : MonoBehaviour {
 		}
 		// If Power Up
 		if (rewards [day] is PowerupFlags) {
-			SingleTon<GameManager>.Instance.SetPowerUpCount((PowerupFlags)((int)(rewards[day])),1);
+			SingleTon<GameManager>.Instance.SetPowerUpCount((PowerupFlags)rewards[day],1);
 			return;
 		}
 		// If Currency
 		if (rewards [day] is int) {
-			SingleTon<GameManager>.Instance.AddCoins((int)(rewards[day]));
+			SingleTon<GameManager>.Instance.AddCoins((int)rewards[day]);
 		}
 	}
 }

@@ -24,8 +24,7 @@ public class LevelLoadManager : MonoBehaviour
 		// SceneToLoad is re-read after the delay, so changes made while waiting still take effect.
 		yield return new WaitForSeconds(5f);
 
-		GameConsts.Enums.Scenes sceneToLoad = GameManager.Instance.SceneToLoad;
-		LoadLevel(sceneToLoad);
+		LoadLevel(GameManager.Instance.SceneToLoad);
 	}
 
 	/// <summary>

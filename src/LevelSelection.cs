@@ -267,12 +267,10 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 
 	public bool IsLocationBaught(Enums.Scenes location){
 
-		bool output = false;
 		string[] levels = SaveManager.GetString ("UnlockedLevels").Split ('_');
 
 		// Any nonzero entry counts as bought.
-		output = System.Convert.ToBoolean (int.Parse(levels [(int)location]));
-		return output;
+		return System.Convert.ToBoolean (int.Parse(levels [(int)location]));
 
 	}
 

@@ -57,9 +57,7 @@ public class LocationManager : SingleTon<LocationManager> {
 	}
 
 	public List<Scenes> GetTournamentLocations( int noOfRounds = 3 ){
-		var locations = new List<Scenes>();
-		locations = GetRandomLocationsExcept( noOfRounds );
-		return locations;
+		return GetRandomLocationsExcept( noOfRounds );
 	}
 
 	/// <summary>

@@ -37,12 +37,10 @@ public class PlayerXPSaveSystem : SingleTon<PlayerXPSaveSystem>
     //getters
     public string[] GetAbilityVals(Enums.Players player, Enums.PlayerAbilities abiltyType)
     {
-        string[] vals = null;
         int index = GetAbilityIndex(abiltyType);
         // Index 0 of the split record is the player level, so abilities sit at 1 to 3; each
         // ability field splits into level, current XP and XP required.
-        vals = SplitMainString(player)[index].Split('_');
-        return vals;
+        return SplitMainString(player)[index].Split('_');
     }
 
     /// <summary>
@@ -110,7 +108,6 @@ public class PlayerXPSaveSystem : SingleTon<PlayerXPSaveSystem>
 
     string[] SplitMainString(Enums.Players player)
     {
-        string[] data = null;
         string prefName = GetPrefName(player);
         // A missing key makes this reseed every character key before reading, so the read below
         // finds a record for each character handled in GetPrefName.
@@ -118,8 +115,7 @@ public class PlayerXPSaveSystem : SingleTon<PlayerXPSaveSystem>
         {
             InitializeSaveData();
         }
-        data = SaveManager.GetString(prefName).Split('@');
-        return data;
+        return SaveManager.GetString(prefName).Split('@');
     }
 
     static string GetPrefName(Enums.Players player)

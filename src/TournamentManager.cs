@@ -121,14 +121,12 @@ public class TournamentManager : SingleTon<TournamentManager>
 	/// <returns></returns>
 	private List<Players> GetUpdatedPlayersList(bool isPlayerWon = true)
 	{
-		List<Players> playerList = new List<Players>();
-
 		if (_deathMatchOpponents.Contains(GameManager.Instance.player2))
 		{
 			_deathMatchOpponents.Remove(GameManager.Instance.player2);
 		}
 
-		playerList = _deathMatchOpponents;
+		List<Players> playerList = _deathMatchOpponents;
 
 		if (isPlayerWon)
 		{

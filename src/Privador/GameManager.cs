@@ -243,8 +243,7 @@ namespace Privador
 			int sceneIndex = (int)SceneToLoad;
 			sceneIndex++;
 
-			GameConsts.Enums.Scenes scene = (GameConsts.Enums.Scenes)sceneIndex;
-			return scene;
+			return (GameConsts.Enums.Scenes)sceneIndex;
 		}
 
         public void RestartLevel()
@@ -268,7 +267,6 @@ namespace Privador
 				return _player2;
 			}
 
-			Player player = null;
 			GameObject playerGO = GetPlayerGO(pType);
 
 			if(playerGO == null)
@@ -277,7 +275,7 @@ namespace Privador
 				return null;
 			}
 
-			player = playerGO.GetComponent< Player >();
+			Player player = playerGO.GetComponent< Player >();
 
 			if(pType == GameConsts.Enums.PlayerType.Player1 && player)
 			{
@@ -358,8 +356,7 @@ namespace Privador
 
 		public int GetAvailableCoins()
 		{
-            int coins = SaveManager.GetInt(GameConsts.Prefs.totalCoins);
-            return coins;
+            return SaveManager.GetInt(GameConsts.Prefs.totalCoins);
 		}
 
         /// <summary>
@@ -370,7 +367,6 @@ namespace Privador
         /// </summary>
         public int GetPowerUpCount(GameConsts.Enums.PowerupFlags powerUpName)
         {
-            int value = 0;
             string roundCounts = SaveManager.GetString(GameConsts.Prefs.powerUpCount);
             string[] powerUpCountArray = roundCounts.Split('_');
             int index = 0;
@@ -390,8 +386,7 @@ namespace Privador
                     break;
             }
             // Throws FormatException if the slot is not a number.
-            value = int.Parse(powerUpCountArray[index]);
-            return value;
+            return int.Parse(powerUpCountArray[index]);
         }
 
         /// <summary>

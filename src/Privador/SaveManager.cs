@@ -43,8 +43,7 @@ namespace Privador
 		/// </summary>
 		public static void SetBool(string key, bool val)
 		{
-			int v  = Convert.ToInt32(val);
-			SetInt(key, v);
+			SetInt(key, Convert.ToInt32(val));
 		}
 
 		public static int GetInt(string key)
