@@ -360,8 +360,8 @@ public class ArcadeScreen : UIScreen
         switch (listOfPlayers[playerIndex])
         {
             case "Ismail":
-                int ganpatCoins = charactersCoins[0];
-                if (SingleTon<GameManager>.Instance.HasEnoughCoins(ganpatCoins))
+                int price = charactersCoins[0];
+                if (SingleTon<GameManager>.Instance.HasEnoughCoins(price))
                 {
                     UIPopUpManager.Instance.ShowPopup("Would you like to buy this character?", YesEvent, NoEvent);
                 }
@@ -371,8 +371,8 @@ public class ArcadeScreen : UIScreen
                 }
                 break;
             case "Ganpat":
-                ganpatCoins = charactersCoins[1];
-                if (SingleTon<GameManager>.Instance.HasEnoughCoins(ganpatCoins))
+                price = charactersCoins[1];
+                if (SingleTon<GameManager>.Instance.HasEnoughCoins(price))
                 {
                     UIPopUpManager.Instance.ShowPopup("Would you like to buy this character?", YesEvent, NoEvent);
                 }
@@ -382,8 +382,8 @@ public class ArcadeScreen : UIScreen
                 }
                 break;
             case "Ghodpade":
-                ganpatCoins = charactersCoins[2];
-                if (SingleTon<GameManager>.Instance.HasEnoughCoins(ganpatCoins))
+                price = charactersCoins[2];
+                if (SingleTon<GameManager>.Instance.HasEnoughCoins(price))
                 {
                     UIPopUpManager.Instance.ShowPopup("Would you like to buy this character?", YesEvent, NoEvent);
                 }
@@ -636,7 +636,7 @@ public class ArcadeScreen : UIScreen
     {
         // Body_geo is required and must be present on every model; the other parts are optional
         // and are skipped when missing.
-        Renderer body, glove = null, shorts = null, pants_hair = null, pants_nat = null ;
+        Renderer body, glove = null, shorts = null, hair = null, pants_nat = null ;
         body = GlobalHelper.FindChildGameObject(player.transform, "Body_geo", true).GetComponent<Renderer>();
         if (GlobalHelper.FindChildGameObject(player.transform, "Gloves_geo", true) != null)
         {
@@ -655,10 +655,10 @@ public class ArcadeScreen : UIScreen
         // those models.
         if (player.name.Contains("Khaleed"))
         {
-            pants_hair = GlobalHelper.FindChildGameObject(player.transform, "AI_hair_03", true).GetComponent<Renderer>();
+            hair = GlobalHelper.FindChildGameObject(player.transform, "AI_hair_03", true).GetComponent<Renderer>();
             // sharedMaterial changes the material asset, so every renderer that shares the
             // material gets the new shader.
-            pants_hair.sharedMaterial.shader = shaderApplied;
+            hair.sharedMaterial.shader = shaderApplied;
         }
 
         body.sharedMaterial.shader = shaderApplied;

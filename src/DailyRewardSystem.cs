@@ -49,17 +49,17 @@ public class DailyRewardSystem : MonoBehaviour {
 		if (string.IsNullOrEmpty(www.text)) {
 			yield break;
 		}
-		JSONNode parsedString = JSON.Parse (www.text);
+		JSONNode loginData = JSON.Parse (www.text);
 
-		if (parsedString.Count == 0) {
+		if (loginData.Count == 0) {
 			yield break;
 		}
 		//read the first entry to identify whether to display the daily rewards or not.
 		//if it is the first login for the day, then daily rewards will be shown
-		var showDailyRewards = Convert.ToBoolean(parsedString["firstLoginToday"].AsInt);
+		var showDailyRewards = Convert.ToBoolean(loginData["firstLoginToday"].AsInt);
 
 		//fetch the consecutive login value which is stored in the DB
-		currentDay = parsedString["consecutiveLogin"].AsInt;
+		currentDay = loginData["consecutiveLogin"].AsInt;
 
 		if (showDailyRewards) {
 			dailyRewardsObj.SetActive(true);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public static class DictionaryExtension
 {
     /// <summary>
-    /// Get the entire list of fiDictionary Items as string
+    /// Get the entire list of Dictionary Items as string
     /// Useful for easy debugging
     /// </summary>
     public static string ToText<T>(this Dictionary<string,T> dictionary)

@@ -16,11 +16,11 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	private GameObject loc2Lock;
 	private GameObject loc3Lock;
 
-	private float value1;
-	private float value2;
+	private float dragStartX;
+	private float dragEndX;
 
-	private Vector3 pos1;
-	private Vector3 pos2;
+	private Vector3 dragStartPos;
+	private Vector3 dragEndPos;
 
 	private int currentTickerCoins;
 	private int targetTickerCoins;
@@ -137,27 +137,27 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 
 	public void OnBeginDrag(PointerEventData eventData) {
 
-		value1 = Input.mousePosition.x;
-		pos1 = Input.mousePosition;
+		dragStartX = Input.mousePosition.x;
+		dragStartPos = Input.mousePosition;
 
 	}
 
 	public void OnEndDrag(PointerEventData eventData) {
 
-		value2 = Input.mousePosition.x;
-		pos2 = Input.mousePosition;
+		dragEndX = Input.mousePosition.x;
+		dragEndPos = Input.mousePosition;
 
-		Vector3 pos3 = pos1 - pos2;
+		Vector3 dragDelta = dragStartPos - dragEndPos;
 
 		// A swipe counts only if it is longer than 1% of the longer screen side, for example 19.2
 		// px on a 1920-wide landscape screen. Leftward swipes set direction 1. A square screen
 		// changes nothing.
 		if (Screen.width > Screen.height) {
-			if (pos3.magnitude > Screen.width * .01f) {
-				if (value1 > value2) {
+			if (dragDelta.magnitude > Screen.width * .01f) {
+				if (dragStartX > dragEndX) {
 					direction = 1;
 				}
-				else if (value1 < value2) {
+				else if (dragStartX < dragEndX) {
 					direction = -1;
 				}
 			}
@@ -165,11 +165,11 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 
 		else if (Screen.width < Screen.height) {
 		
-			if (pos3.magnitude > Screen.height * .01f) {
-				if (value1 > value2) {
+			if (dragDelta.magnitude > Screen.height * .01f) {
+				if (dragStartX > dragEndX) {
 					direction = 1;
 				}
-				else if (value1 < value2) {
+				else if (dragStartX < dragEndX) {
 					direction = -1;
 				}
 			}
@@ -298,15 +298,15 @@ public class LevelSelection : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 		// at index 2 set becomes "1_0_1".
 		levels [location.GetHashCode ()] = "1";
 
-		string templist = "1";
+		string unlockedLevels = "1";
 
 		for(int i = 1; i < levels.Length; i++){
 
-			templist = templist + "_" + levels [i];
+			unlockedLevels = unlockedLevels + "_" + levels [i];
 
 		}
 
-		SaveManager.SetString ("UnlockedLevels", templist);
+		SaveManager.SetString ("UnlockedLevels", unlockedLevels);
 	}
 
 	public void CheckLevelsLockedOnEnable(){

@@ -7,12 +7,12 @@ public static class ListExtension {
 	/// <summary>
 	/// Returns a new list of each item's Clone result in the same order; a null item throws.
 	/// </summary>
-	public static List<T> CloneMe<T>(this List<T> a ) where T : System.ICloneable{
-		List<T> b = new List<T> ();
-		foreach( T item  in a ) {
-			b.Add( (T)item.Clone() );
+	public static List<T> CloneMe<T>(this List<T> list ) where T : System.ICloneable{
+		List<T> clones = new List<T> ();
+		foreach( T item  in list ) {
+			clones.Add( (T)item.Clone() );
 		}
-		return b;
+		return clones;
 	}
 
 	public static string ToText<T>( this List<T> original )

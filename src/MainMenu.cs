@@ -265,8 +265,8 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     /// <returns>The to.</returns>
     /// <param name="duration">Duration.</param>
-    /// <param name="toPos">To position.</param>
-    IEnumerator LerpTo(float duration, Vector3 toPos)
+    /// <param name="target">Target position.</param>
+    IEnumerator LerpTo(float duration, Vector3 target)
     {
         Vector3 originalPos = dailyQuest.transform.GetComponent<RectTransform>().anchoredPosition;
 
@@ -279,12 +279,12 @@ public class MainMenu : MonoBehaviour
         while (t < 1f)
         {
             t += Time.deltaTime * rate;
-            dailyQuest.transform.GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(originalPos, toPos, t);
+            dailyQuest.transform.GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(originalPos, target, t);
             yield return null;
         }
 
         // The last step usually overshoots t = 1, so the position is snapped to the exact target.
-        dailyQuest.transform.GetComponent<RectTransform>().anchoredPosition = toPos;
+        dailyQuest.transform.GetComponent<RectTransform>().anchoredPosition = target;
     }
 
     public void SetCoinsText(int scoreToShow)

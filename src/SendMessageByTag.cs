@@ -17,10 +17,10 @@ public class SendMessageByTag : MonoBehaviour
         _go = GameObject.FindGameObjectWithTag( m_GoTag );
     }
 
-    public void OnClickString( string var )
+    public void OnClickString( string value )
     {
         if ( _go )
-            _go.SendMessage(m_funcName , var , SendMessageOptions.DontRequireReceiver );
+            _go.SendMessage(m_funcName , value , SendMessageOptions.DontRequireReceiver );
         else
             Debug.LogWarning(name + " sendmessage object not found with tag :" + m_GoTag );
     }

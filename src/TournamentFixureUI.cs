@@ -94,17 +94,17 @@ public class TournamentFixureUI : UIScreen {
 		int i = 0;
 		foreach (var item in SingleTon<GameManager>.Instance.deathMatchFixture)
 		{
-			string name = GetPlayerName(item.Key);
+			string playerName = GetPlayerName(item.Key);
 			Sprite icon = Resources.Load<Sprite>("TournamentIcons/" + item.Key);
-			_playerUI [i].SetName (name);
+			_playerUI [i].SetName (playerName);
 			_playerUI [i].SetPlayerIcon (icon);
 			_playerUI [i].SetState (item.Value);
 			i++;
 		}
 		if(SingleTon<GameManager>.Instance.deathMatchCurrentIndex <= _arrows.Count) {
-			for(int i1 = 1; i1 <= SingleTon<GameManager>.Instance.deathMatchCurrentIndex; i1++) {
-				if(i1-1 != 0 || i1-1 != _arrows.Count) {
-					_arrows[i1-1].color = Color.red;
+			for(int matchNumber = 1; matchNumber <= SingleTon<GameManager>.Instance.deathMatchCurrentIndex; matchNumber++) {
+				if(matchNumber-1 != 0 || matchNumber-1 != _arrows.Count) {
+					_arrows[matchNumber-1].color = Color.red;
 				}
 			}
 		}

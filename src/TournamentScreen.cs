@@ -54,9 +54,9 @@ public class TournamentScreen : UIScreen {
 		DisplayStats (_player1Stats, Enums.Players.Akira);
 
 		playerChars = new List<UICharacter> (_player1Models.GetComponentsInChildren<UICharacter>(true));
-		foreach (UICharacter aiCharacter in playerChars) {
-			aiCharacter.gameObject.SetActive (true);
-			aiCharacter.SetToIdle (true);
+		foreach (UICharacter character in playerChars) {
+			character.gameObject.SetActive (true);
+			character.SetToIdle (true);
 	
 		}
 		//If disable says anything then set materials accordingly
@@ -89,9 +89,9 @@ public class TournamentScreen : UIScreen {
 	/// </summary>
 	void Start () {
 		SingleTon<GameManager>.Instance.FinishedTournament ();
-		foreach (UICharacter aiCharacter in playerChars) {
-			aiCharacter.gameObject.SetActive (true);
-			aiCharacter.SetToIdle (true);
+		foreach (UICharacter character in playerChars) {
+			character.gameObject.SetActive (true);
+			character.SetToIdle (true);
 		}
 	}
 

@@ -44,14 +44,14 @@ public static class stringExtensions
 		return iRes;
 	}
 
-	public static bool ToBool(this string bbool , bool defaultVal )
+	public static bool ToBool(this string text , bool defaultVal )
 	{
 		bool bRes = defaultVal;
 		try {
-			if ( !string.IsNullOrEmpty( bbool ) )
+			if ( !string.IsNullOrEmpty( text ) )
 			{
 				// Only "true" or "false", in any case, convert; other text keeps defaultVal.
-				bRes = Convert.ToBoolean( bbool );
+				bRes = Convert.ToBoolean( text );
 			}
 		}
 		catch {

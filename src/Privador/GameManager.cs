@@ -367,8 +367,8 @@ namespace Privador
         /// </summary>
         public int GetPowerUpCount(GameConsts.Enums.PowerupFlags powerUpName)
         {
-            string roundCounts = SaveManager.GetString(GameConsts.Prefs.powerUpCount);
-            string[] powerUpCountArray = roundCounts.Split('_');
+            string savedCounts = SaveManager.GetString(GameConsts.Prefs.powerUpCount);
+            string[] powerUpCountArray = savedCounts.Split('_');
             int index = 0;
             switch (powerUpName)
             {
@@ -396,9 +396,9 @@ namespace Privador
         /// </summary>
         public void SetPowerUpCount(GameConsts.Enums.PowerupFlags powerUpName, int powerUpCount)
         {
-            string roundPowerUp = SaveManager.GetString(GameConsts.Prefs.powerUpCount);
-            string[] powerUpPreCountArray = roundPowerUp.Split('_');
-            string roundCounts = null;
+            string savedCounts = SaveManager.GetString(GameConsts.Prefs.powerUpCount);
+            string[] powerUpPreCountArray = savedCounts.Split('_');
+            string newCounts = null;
             int index = 0;
             switch (powerUpName)
             {
@@ -421,11 +421,11 @@ namespace Privador
             for (int i = 0; i < powerUpPreCountArray.Length; i++)
             {
                 if (i == 0)
-                    roundCounts += powerUpPreCountArray[i];
-                else roundCounts = roundCounts + "_" + powerUpPreCountArray[i];
+                    newCounts += powerUpPreCountArray[i];
+                else newCounts = newCounts + "_" + powerUpPreCountArray[i];
             }
-            SaveManager.SetString(GameConsts.Prefs.powerUpCount, roundCounts);
-            Debug.Log("POwerup" + roundCounts);
+            SaveManager.SetString(GameConsts.Prefs.powerUpCount, newCounts);
+            Debug.Log("POwerup" + newCounts);
         }
 
 		public bool HasEnoughCoins(int count)

@@ -61,16 +61,16 @@ namespace Privador.UI {
 
             if (Input.GetKeyDown(KeyCode.Escape))
             {
-                UIScreen currentScreen = GetCurrentScreen();
+                UIScreen screen = GetCurrentScreen();
 
                 // onEscape always runs first; going back follows only when canGoBack and history
                 // has more than one entry.
-                if (currentScreen.onEscape != null)
+                if (screen.onEscape != null)
                 {
-                    currentScreen.onEscape();
+                    screen.onEscape();
                 }
 
-                if (currentScreen.canGoBack)
+                if (screen.canGoBack)
                 {
                     if (_previousScreens.Count <= 1)
                     {
@@ -171,22 +171,22 @@ namespace Privador.UI {
         public void GoBack()
         {
             int prevScreen_index = 0;
-            UIEnums.UIScreenID comingScreen = currentScreen;
+            UIEnums.UIScreenID leavingScreen = currentScreen;
 
             // With one entry or none, back always leads to MainMenu.
             if (_previousScreens.Count <= 1)
             {
                 GoToScreen(UIEnums.UIScreenID.MainMenu);
-                _previousScreens.Remove(comingScreen);
+                _previousScreens.Remove(leavingScreen);
             }
             else
             {
-                if (_previousScreens.IndexOf(comingScreen) > 0)
+                if (_previousScreens.IndexOf(leavingScreen) > 0)
                 {
                     // Goes to the entry before the current one: with history MainMenu, Options,
                     // Store and Store shown, it opens Options and Store is removed. The first
                     // entry, like a screen not in history, goes to the last one.
-                    prevScreen_index = _previousScreens.IndexOf(comingScreen) - 1;
+                    prevScreen_index = _previousScreens.IndexOf(leavingScreen) - 1;
                 }
                 else
                 {
@@ -194,7 +194,7 @@ namespace Privador.UI {
                 }
                 GoToScreen(_previousScreens[prevScreen_index]);
                 // Removed after GoToScreen, which would otherwise leave the old screen in history.
-                _previousScreens.Remove(comingScreen);
+                _previousScreens.Remove(leavingScreen);
             }
         }
 
