@@ -21,7 +21,6 @@ public class FightManager : SingleTon<FightManager>
 
     private int _currentRoundIndex;
 
-    // Added for Finisher Move
     private Round _currentRound;
 
     /// <summary>
@@ -36,7 +35,6 @@ public class FightManager : SingleTon<FightManager>
         public int winID;
         public Privador.Player player1;
         public Privador.Player player2;
-        // Added For Finisher Move;
         public Privador.GameConsts.Enums.RoundStatus roundStatus;
         public float _time;
         private bool _executeOnce = false;
@@ -44,7 +42,6 @@ public class FightManager : SingleTon<FightManager>
         private int _specialMoveCounter;
         private float _prevAlphaVal;
         private float _secTimer = 1.0f;
-        // ----------End
         public Round(int id, float time)
         {
             this.id = id;
@@ -53,13 +50,11 @@ public class FightManager : SingleTon<FightManager>
             HUD.Instance.UpateFightTimer(_time.ToString("00"));
         }
 
-        // Added For Finisher Move;
         public void StartRound()
         {
             roundStatus = Privador.GameConsts.Enums.RoundStatus.InProgress;
             SingleTon<Privador.GameManager>.Instance.HUD.GetComponent<HUD>().EnableHUDElements(true);
         }
-        // ------------End
 
         public void Update()
         {
@@ -76,7 +71,6 @@ public class FightManager : SingleTon<FightManager>
             if (!_executeOnce)
             {
 
-                // Added For Finisher Move
                 if (player1.Health.IsDead() && player2.Health.IsDead())
                 {
                     winID = 3;
@@ -102,7 +96,6 @@ public class FightManager : SingleTon<FightManager>
                     winID = 1;
                     StartFinisherMove(winID);
                 }
-                // --------------------------------------End
                 _time -= Time.deltaTime;
 
                 HUD.Instance.UpateFightTimer(_time.ToString("00"));
@@ -128,16 +121,13 @@ public class FightManager : SingleTon<FightManager>
                 }
             }
 
-            // Added For Finsher Move
             if (_screenFade != null)
             {
                 // Runs after the fade object exists and carries the finisher cutscene from one
                 // frame to the next.
                 WaitForScreenFade(winID);
             }
-            // ------End
         }
-        // Added For Finisher Move
         void StartFinisherMove(int WinnnerId)
         {
             SingleTon<Privador.GameManager>.Instance.HUD.GetComponent<HUD>().EnableHUDElements(false);
@@ -292,7 +282,6 @@ public class FightManager : SingleTon<FightManager>
         {
             return roundStatus == Privador.GameConsts.Enums.RoundStatus.Finished;
         }
-        // ----------End
         public void IncrementSpecialMoveCounter()
         {
             _specialMoveCounter++;
@@ -305,7 +294,6 @@ public class FightManager : SingleTon<FightManager>
 
     public List<Round> rounds = new List<Round>();
 
-    // Added For Finsher Move;
     private int _swipeId = 0;
     /// <summary>
     /// AI finisher: Random.Range(1, 10) returns 1 to 9, so 5 of 9 outcomes pick move 1.
@@ -327,7 +315,6 @@ public class FightManager : SingleTon<FightManager>
         }
 
     }
-    // -----End
 
     // Use this for initialization
     void Start()
@@ -551,7 +538,6 @@ public class FightManager : SingleTon<FightManager>
                 break;
         }
     }
-    // -------------End
     private void PlayerWonMsg(float delay)
     {
         StartCoroutine(ShowRoundWinner(delay + 0.5f));
@@ -575,7 +561,6 @@ public class FightManager : SingleTon<FightManager>
     {
         return _currentRound.GetSpecialMoveCounter();
     }
-    // Added for QTSwipe
 
     public Privador.GameConsts.Enums.RoundStatus GetCurrentRoundStatus()
     {
@@ -612,6 +597,5 @@ public class FightManager : SingleTon<FightManager>
         }
     }
 
-    // ---------End
 
 }
